@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace BelnoBex.FlightSimulation.FsAtcChatter.Updates
+{
+    public interface IUpdateManager
+    {
+        Task DoVersionCheck();
+    }
+}
