@@ -19,20 +19,20 @@ class CommonBindings : NinjectModule
 	public override void Load()
 	{
 		// Bind implementations of common classes
-		Bind<IEventBroker>().To(type: typeof(EventBroker)).InSingletonScope();
+		Bind<IEventBroker>().To(implementation: typeof(EventBroker)).InSingletonScope();
 		// Singleton scope matters: Program loads the IConfig and IState it resolves, and every
 		// later consumer must receive those same loaded instances.
-		Bind<IConfig>().To(type: typeof(Config)).InSingletonScope();
-		Bind<IState>().To(type: typeof(State)).InSingletonScope();
-		Bind<ISessionManager>().To(type: typeof(SessionManager)).InSingletonScope();
-		Bind<Updates.IUpdateManager>().To(type: typeof(Updates.UpdateManager)).InSingletonScope();
-		Bind<Clips.IClipUpdateManager>().To(type: typeof(Clips.ClipUpdateManager)).InSingletonScope();
-		Bind<Clips.IClipRepository>().To(type: typeof(Clips.ClipRepository)).InSingletonScope();
-		Bind<Clips.IClipSequencer>().To(type: typeof(Clips.ClipSequencer)).InSingletonScope();
-		Bind<Clips.IClipPlayer>().To(type: typeof(Clips.ClipPlayer)).InSingletonScope();
-		Bind<Facilities.IFacilityRepository>().To(type: typeof(Facilities.FacilityRepository)).InSingletonScope();
-		Bind<Facilities.INearestFacilitiesManager>().To(type: typeof(Facilities.NearestFacilitiesManager)).InSingletonScope();
-		Bind<Joysticks.IJoystickMonitor>().To(type: typeof(Joysticks.JoystickMonitor)).InSingletonScope();
+		Bind<IConfig>().To(implementation: typeof(Config)).InSingletonScope();
+		Bind<IState>().To(implementation: typeof(State)).InSingletonScope();
+		Bind<ISessionManager>().To(implementation: typeof(SessionManager)).InSingletonScope();
+		Bind<Updates.IUpdateManager>().To(implementation: typeof(Updates.UpdateManager)).InSingletonScope();
+		Bind<Clips.IClipUpdateManager>().To(implementation: typeof(Clips.ClipUpdateManager)).InSingletonScope();
+		Bind<Clips.IClipRepository>().To(implementation: typeof(Clips.ClipRepository)).InSingletonScope();
+		Bind<Clips.IClipSequencer>().To(implementation: typeof(Clips.ClipSequencer)).InSingletonScope();
+		Bind<Clips.IClipPlayer>().To(implementation: typeof(Clips.ClipPlayer)).InSingletonScope();
+		Bind<Facilities.IFacilityRepository>().To(implementation: typeof(Facilities.FacilityRepository)).InSingletonScope();
+		Bind<Facilities.INearestFacilitiesManager>().To(implementation: typeof(Facilities.NearestFacilitiesManager)).InSingletonScope();
+		Bind<Joysticks.IJoystickMonitor>().To(implementation: typeof(Joysticks.JoystickMonitor)).InSingletonScope();
 
 		// Bind factories
 		Bind<ISettingsPanelFactory>().ToFactory();

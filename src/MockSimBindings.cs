@@ -10,7 +10,7 @@ class MockSimBindings : NinjectModule
 	public override void Load()
 	{
 		// MockSimForm acts as the simulator adapter when UseMockSim is passed.
-		Bind<Simulator.ISimAdapter>().To(type: typeof(MockSimForm)).InSingletonScope();
+		Bind<Simulator.ISimAdapter>().To(implementation: typeof(MockSimForm)).InSingletonScope();
 	}
 
 	#endregion

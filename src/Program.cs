@@ -76,7 +76,7 @@ static class Program
 		{
 			modules.Add(item: new MockSimBindings());
 		}
-		using (IKernel kernel = new StandardKernel(Modules: [.. modules]))
+		using (IKernel kernel = new StandardKernel(modules: [.. modules]))
 		{
 			// Full path to the FSATCChatter config file
 			string configFilename = Path.Combine(paths: [startupDir, "Config.json"]);
@@ -87,7 +87,7 @@ static class Program
 			// Load the config file
 			try
 			{
-				config.Load(filename: configFilename);
+				config.Load(path: configFilename);
 			}
 			catch (Exception exc)
 			{
@@ -112,7 +112,7 @@ static class Program
 			{
 				// Loaded after config, before any other service is resolved, so consumers see the
 				// saved values.
-				state.Load(filename: stateFilename);
+				state.Load(path: stateFilename);
 			}
 			catch (Exception exc)
 			{

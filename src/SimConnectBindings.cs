@@ -10,7 +10,7 @@ class SimConnectBindings : NinjectModule
 	public override void Load()
 	{
 		// Default adapter, used unless the UseMockSim argument is passed.
-		Bind<Simulator.ISimAdapter>().To(type: typeof(SimConnectSimAdapter)).InSingletonScope();
+		Bind<Simulator.ISimAdapter>().To(implementation: typeof(SimConnectSimAdapter)).InSingletonScope();
 	}
 
 	#endregion

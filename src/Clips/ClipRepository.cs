@@ -94,21 +94,21 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
             }
 
             // The folder scan runs off the calling thread. Every region and controller type other
-            // than All gets an entry, empty if its folder is missing, so Clips can be indexed
+            // than None gets an entry, empty if its folder is missing, so Clips can be indexed
             // without key checks.
             Clips = await Task.Run(() =>
             {
                 var output = new Dictionary<Regions, Dictionary<ControllerType, List<string>>>();
                 foreach (Regions region in Enum.GetValues(typeof(Regions)))
                 {
-                    if (region == Regions.All)
+                    if (region == Regions.None)
                     {
                         continue;
                     }
                     output[region] = new Dictionary<ControllerType, List<string>>();
                     foreach (ControllerType controllerType in Enum.GetValues(typeof(ControllerType)))
                     {
-                        if (controllerType == ControllerType.All)
+                        if (controllerType == ControllerType.None)
                         {
                             continue;
                         }
@@ -132,14 +132,14 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
             CountryClips.Clear();
             foreach (Regions region in Enum.GetValues(typeof(Regions)))
             {
-                if (region == Regions.All)
+                if (region == Regions.None)
                 {
                     continue;
                 }
 
                 foreach (ControllerType controllerType in Enum.GetValues(typeof(ControllerType)))
                 {
-                    if (controllerType == ControllerType.All)
+                    if (controllerType == ControllerType.None)
                     {
                         continue;
                     }
@@ -195,7 +195,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
             var output = new Dictionary<Regions, int>();
             foreach (Regions region in Enum.GetValues(typeof(Regions)))
             {
-                if (region == Regions.All)
+                if (region == Regions.None)
                 {
                     continue;
                 }
@@ -209,7 +209,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
             var output = new Dictionary<ControllerType, int>();
             foreach (ControllerType tower in Enum.GetValues(typeof(ControllerType)))
             {
-                if (tower == ControllerType.All)
+                if (tower == ControllerType.None)
                 {
                     continue;
                 }
@@ -224,14 +224,14 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
         }
 
         /// <summary>
-        /// regions is a set of flags; only regions other than All that are set in it are counted.
+        /// regions is a set of flags; only regions other than None that are set in it are counted.
         /// </summary>
         public Dictionary<ControllerType, int> GetClipCountsByControllerType(Regions regions)
         {
             var output = new Dictionary<ControllerType, int>();
             foreach (ControllerType tower in Enum.GetValues(typeof(ControllerType)))
             {
-                if (tower == ControllerType.All)
+                if (tower == ControllerType.None)
                 {
                     continue;
                 }
@@ -239,7 +239,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
                 output[tower] = 0;
                 foreach (Regions region in Enum.GetValues(typeof(Regions)))
                 {
-                    if (region == Regions.All || !regions.IsSet(region))
+                    if (region == Regions.None || !regions.IsSet(region))
                     {
                         continue;
                     }
@@ -251,7 +251,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
 
         public List<string> GetClips(Regions regions, ControllerType controllerType)
         {
-            // This assumes controllerType is not All, since All has no entry and the lookup would
+            // This assumes controllerType is not None, since None has no entry and the lookup would
             // throw.
             return Clips.Keys.Where(x => regions.IsSet(x)).SelectMany(x => Clips[x][controllerType]).ToList();
         }

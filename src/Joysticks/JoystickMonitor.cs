@@ -3,6 +3,7 @@ using Appccelerate.EventBroker.Handlers;
 using Appccelerate.EventBroker.Events;
 using Serilog;
 using System;
+using BelnoBex.FlightSimulation.FsAtcChatter.Common;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;

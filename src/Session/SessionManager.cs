@@ -1,6 +1,7 @@
 using Appccelerate.EventBroker;
 using Appccelerate.EventBroker.Handlers;
 using System;
+using BelnoBex.FlightSimulation.FsAtcChatter.Common;
 using System.Reflection;
 using System.Threading.Tasks;
 using BelnoBex.FlightSimulation.FsAtcChatter.Clips;

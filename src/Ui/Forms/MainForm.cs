@@ -394,6 +394,15 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
             }
         }
 
+        private void EnsureOnScreen()
+        {
+            // A location that no screen's working area reaches is moved to the primary screen.
+            if (!Screen.AllScreens.Any(screen => screen.WorkingArea.IntersectsWith(this.Bounds)))
+            {
+                this.Location = Screen.PrimaryScreen.WorkingArea.Location;
+            }
+        }
+
         private void PopulateForm()
         {
             if (this.mState.FilterByCountry)

@@ -1,0 +1,6 @@
+namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
+{
+    public interface IClipSequencer
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BelnoBex.FlightSimulation.FsAtcChatter.Joysticks
+{
+    public interface IJoystickMonitor
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BelnoBex.FlightSimulation.FsAtcChatter.Session
+{
+    public interface ISessionManager
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Controls
+{
+    public partial class SettingsPanelRadios : BaseSettingsPanel
+    {
+    }
+}
