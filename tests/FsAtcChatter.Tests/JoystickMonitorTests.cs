@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Appccelerate.EventBroker;
+using Appccelerate.EventBroker.Events;
+using BelnoBex.FlightSimulation.FsAtcChatter.Common;
+using BelnoBex.FlightSimulation.FsAtcChatter.Configuration;
+using BelnoBex.FlightSimulation.FsAtcChatter.Joysticks;
+using BelnoBex.FlightSimulation.FsAtcChatter.Session;
+using Xunit;
+
+namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
+{
+    public class JoystickMonitorTests : IDisposable
+    {
+        private const string GUID = "11111111-2222-3333-4444-555555555555";
+        private readonly string mFile = Path.GetTempFileName();
+        private readonly EventBroker mBroker = new EventBroker();
+        private readonly Config mConfig = new Config { JoystickAssignments = new List<JoystickAssignment>() };
+        private readonly State mState = new State();
+        private readonly JoystickMonitor mMonitor;
+
+        public class Publisher
+        {
+            [EventPublication(EventTopics.JoystickAssignmentStarted)]
+            public event EventHandler<EventArgs<AssignableAction>> Started;
+            [EventPublication(EventTopics.JoystickAssignmentCompleted)]
+            public event EventHandler Completed;
+
+            public void Start(AssignableAction action) => Started(this, new EventArgs<AssignableAction>(action));
+            public void Complete() => Completed(this, EventArgs.Empty);
+        }
+
+        public JoystickMonitorTests()
+        {
+            Environment.SetEnvironmentVariable("DIRECTINPUT_STANDIN_FILE", mFile);
+            Assign(AssignableAction.TogglePlayback, 3);
+            Assign(AssignableAction.MomentaryMute, 5);
+            Assign(AssignableAction.NextController, 6);
+            mMonitor = new JoystickMonitor(mBroker, mConfig, mState);
+        }
+
+        public void Dispose() => File.Delete(mFile);
+
+        private void Assign(AssignableAction action, int button)
+        {
+            mConfig.JoystickAssignments.Add(new JoystickAssignment { Action = action, JoystickButton = new JoystickButton { Guid = GUID, Name = "Stick", Button = button } });
+        }
+
+        /// <summary>Writes the held buttons to the stand-in's file and runs one poll.</summary>
+        private void Hold(params int[] buttons)
+        {
+            File.WriteAllText(mFile, $"{GUID}|Stick|{string.Join(",", buttons)}");
+            typeof(JoystickMonitor).GetMethod("CheckTimer_Tick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(mMonitor, new object[] { null, EventArgs.Empty });
+        }
+
+        [Fact]
+        public void TogglePlaybackActsOncePerPressAndNotOnRelease()
+        {
+            Hold();
+            Hold(3);
+            Hold(3);
+            Assert.False(mState.PlayChatter);
+            Hold();
+            Assert.False(mState.PlayChatter);
+            Hold(3);
+            Assert.True(mState.PlayChatter);
+        }
+
+        [Fact]
+        public void MomentaryMuteFollowsTheButtonAndNextControllerOnlyActsInManualMode()
+        {
+            Hold();
+            Hold(5);
+            Assert.True(mState.IsMuted);
+            Hold();
+            Assert.False(mState.IsMuted);
+            Hold(6);
+            Assert.Equal(ControllerType.DepartureGround, mState.SelectedControllerType);
+            mConfig.AutomaticMode = true;
+            Hold();
+            Hold(6);
+            Assert.Equal(ControllerType.DepartureGround, mState.SelectedControllerType);
+        }
+
+        [Fact]
+        public void ActionBeingAssignedIsIgnoredUntilItsButtonIsPressedAgain()
+        {
+            var publisher = new Publisher();
+            mBroker.Register(publisher);
+            Hold();
+            publisher.Start(AssignableAction.TogglePlayback);
+            Hold(3);
+            publisher.Complete();
+            Hold(3);
+            Hold();
+            Assert.True(mState.PlayChatter);
+            Hold(3);
+            Assert.False(mState.PlayChatter);
+        }
+    }
+}
