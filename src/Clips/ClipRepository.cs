@@ -271,6 +271,8 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
 
         public void MoveClipIntoLibrary(Regions region, ControllerType controllerType, string tempFilePath)
         {
+            // A clip may be the first of its region and controller type, whose folder is not there yet.
+            Directory.CreateDirectory(GetPath(region, controllerType));
             var newPath = Path.Combine(GetPath(region, controllerType), Path.GetFileName(tempFilePath));
             // An existing file with the same name is replaced.
             if (File.Exists(newPath))
