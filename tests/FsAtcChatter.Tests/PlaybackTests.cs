@@ -13,6 +13,9 @@ using BelnoBex.FlightSimulation.FsAtcChatter.Simulator;
 using Ninject;
 using Xunit;
 
+// The tests share the WinForms thread state, the test folder and the update server's data.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
 {
     public class PlaybackTests
@@ -73,6 +76,8 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
         [Fact]
         public async Task SequencerPlaysSelectedClipsInOrderAndSwitchesOnControllerChange()
         {
+            // Subscribers registered without a context are called at once, as the loop expects here.
+            SynchronizationContext.SetSynchronizationContext(null);
             using var kernel = new StandardKernel(new CommonBindings());
             kernel.Bind<ISimAdapter>().ToConstant(new IdleSim());
             var player = new RecordingPlayer();
