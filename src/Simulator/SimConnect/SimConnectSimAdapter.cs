@@ -393,7 +393,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Simulator.SimConnect
             ActiveSimulatorType = SimulatorType.None.FromVersion(version);
             SimulatorConnected(this, new EventArgs<SimulatorType>(ActiveSimulatorType));
 
-            Log.Information($"Connected to simulator: {data.szApplicationName} ({version})");
+            Log.Information("Connected to simulator: {ApplicationName} ({Version}) as {SimulatorType}", data.szApplicationName, version, ActiveSimulatorType);
         }
 
         /// <summary>
@@ -527,7 +527,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Simulator.SimConnect
             {
                 // The event chosen here must have been mapped in MapClientEvents. Index 1 selects
                 // COM1, and any other value selects COM2.
-                if (ActiveSimulatorType == SimulatorType.Msfs)
+                if (ActiveSimulatorType == SimulatorType.Msfs || ActiveSimulatorType == SimulatorType.Msfs24)
                 {
                     // MSFS radio frequency in Hz
                     mSimConnect.TransmitClientEvent(Microsoft.FlightSimulator.SimConnect.SimConnect.SIMCONNECT_OBJECT_ID_USER,          // Transmit to user aircraft, regardless of the SimObject on which the event was originally requested.
@@ -547,7 +547,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Simulator.SimConnect
                 }
                 else
                 {
-                    // MSFS 2020 and P3D 4.X use frequency in BCD and we must strip the leading "1" from the frequency first.
+                    // FSX and P3D up to 4.X use frequency in BCD and we must strip the leading "1" from the frequency first.
                     mSimConnect.TransmitClientEvent(Microsoft.FlightSimulator.SimConnect.SimConnect.SIMCONNECT_OBJECT_ID_USER,
                                                     (Events) (index == 1 ? Events.COM_RADIO_SET : Events.COM2_RADIO_SET),
                                                     GetBcd((uint) Math.Floor((frequency - 100000) / 10.0)),
