@@ -393,7 +393,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Simulator.SimConnect
             ActiveSimulatorType = SimulatorType.None.FromVersion(version);
             SimulatorConnected(this, new EventArgs<SimulatorType>(ActiveSimulatorType));
 
-            Log.Information("Connected to simulator: {ApplicationName} ({Version}) as {SimulatorType}", data.szApplicationName, version, ActiveSimulatorType);
+            Log.Information($"Connected to simulator: {data.szApplicationName} ({version})");
         }
 
         /// <summary>
