@@ -32,15 +32,17 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
         /// </summary>
         private static NearestFacilitiesForm ShowFormNearKbtv(State state, ISimAdapter sim)
         {
-            // Services registered with no context run their handlers at once; the form's handler
-            // is posted to this thread and runs in DoEvents.
+            // With no context every handler, the form's too, runs at once on the publishing thread
+            // (Mono posts all Windows Forms contexts to the thread that made the first one).
             SynchronizationContext.SetSynchronizationContext(null);
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             var broker = new EventBroker();
             state.StartupPath = AppDomain.CurrentDomain.BaseDirectory;
             state.Location = new WorldPoint(44.4657, -73.1479);
             var repository = new FacilityRepository(state, new Config(), broker);
             var manager = new NearestFacilitiesManager(broker, repository, state);
             var form = new NearestFacilitiesForm(broker, state, manager, sim);
+            WindowsFormsSynchronizationContext.AutoInstall = true;
             form.Show();
             Task.Run(() => repository.LoadFacilities()).Wait();
             Application.DoEvents();

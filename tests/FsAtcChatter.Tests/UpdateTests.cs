@@ -92,48 +92,26 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
             File.WriteAllText(Path.Combine(custom, "mine.mp3"), "");
             File.WriteAllText(Path.Combine(app, "Regions", "ClipTags.csv"), "Path,Country\n");
 
-            var kernel = new StandardKernel(new CommonBindings(), new MockSimBindings());
+            var kernel = new StandardKernel(new CommonBindings());
             var state = kernel.Get<IState>();
             state.Load(Path.Combine(app, "State.json"));
             state.StartupPath = app;
             var repository = kernel.Get<IClipRepository>();
             var listener = new Listener();
             kernel.Get<IEventBroker>().Register(listener);
-            bool visibleWhileOpen = false;
-            Exception error = null;
 
-            // The form runs on a thread of its own with a message loop, which its awaits return to.
-            var thread = new Thread(() =>
-            {
-                try
-                {
-                    var form = kernel.Get<IFormFactory>().CreateClipLibraryUpdateForm();
-                    form.Shown += async (s, e) =>
-                    {
-                        try
-                        {
-                            await repository.LoadClips();
-                            visibleWhileOpen = state.ClipLibraryUpdateFormVisible;
-                            await form.UpdateLibrary();
-                        }
-                        catch (Exception exc)
-                        {
-                            error = exc;
-                        }
-                        form.Close();
-                    };
-                    Application.Run(form);
-                }
-                catch (Exception exc)
-                {
-                    error = exc;
-                }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            Assert.True(thread.Join(TimeSpan.FromSeconds(60)));
+            // With no context the form's awaits go on on the thread pool (Mono posts every Windows
+            // Forms context to the thread that made the first one).
+            SynchronizationContext.SetSynchronizationContext(null);
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+            var form = kernel.Get<IFormFactory>().CreateClipLibraryUpdateForm();
+            WindowsFormsSynchronizationContext.AutoInstall = true;
+            form.Show();
+            repository.LoadClips().Wait();
+            bool visibleWhileOpen = state.ClipLibraryUpdateFormVisible;
+            Assert.True(form.UpdateLibrary().Wait(TimeSpan.FromSeconds(60)));
+            form.Close();
 
-            Assert.True(error == null, error?.ToString());
             Assert.True(visibleWhileOpen);
             Assert.False(state.ClipLibraryUpdateFormVisible);
             Assert.Equal(File.ReadAllBytes(Path.Combine(Served, "Regions", "Asia", "Controllers", "Ctr", "AS-CTR-001.mp3")),
