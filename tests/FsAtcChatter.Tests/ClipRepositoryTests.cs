@@ -4,13 +4,38 @@ using System.Linq;
 using System.Threading.Tasks;
 using Appccelerate.EventBroker;
 using BelnoBex.FlightSimulation.FsAtcChatter.Clips;
+using BelnoBex.FlightSimulation.FsAtcChatter.Common;
+using BelnoBex.FlightSimulation.FsAtcChatter.Facilities;
 using BelnoBex.FlightSimulation.FsAtcChatter.Session;
+using Ninject;
 using Xunit;
 
 namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
 {
     public class ClipRepositoryTests
     {
+        [Fact]
+        public async Task ShippedLibraryAndNavDataLoadAsProgramBindsThem()
+        {
+            using var kernel = new StandardKernel(new CommonBindings());
+            kernel.Get<IState>().StartupPath = System.AppDomain.CurrentDomain.BaseDirectory;
+            var clips = kernel.Get<IClipRepository>();
+            var facilities = kernel.Get<IFacilityRepository>();
+
+            await Task.WhenAll(clips.LoadClips(), facilities.LoadFacilities());
+
+            var byRegion = clips.GetClipCountsByRegion();
+            Assert.Equal(30, byRegion[Regions.UnitedStates]);
+            Assert.Equal(30, byRegion[Regions.Europe]);
+            Assert.Equal(0, byRegion[Regions.Asia]);
+            Assert.Equal(new[] { "Germany", "United Kingdom", "United States" }, clips.GetCounties());
+            Assert.All(clips.GetClipCountsByControllerType(Regions.Europe), x => Assert.Equal(3, x.Value));
+            var burlington = facilities.GetFacilitiesWithinRange(new WorldPoint(44.4719, -73.1533), 100);
+            Assert.Contains(burlington, f => f.Id == "KBTV" && f.Type == FacilityType.Twr && f.Frequency == 118300 && f.Country == "United States");
+            var heathrow = facilities.GetFacilitiesWithinRange(new WorldPoint(51.4775, -0.4614), 100);
+            Assert.Contains(heathrow, f => f.Id == "EGTT" && f.Type == FacilityType.Ctr && f.Country == "United Kingdom");
+        }
+
         [Fact]
         public async Task CountryIndexHoldsOnlyTaggedClipsThatExist()
         {
