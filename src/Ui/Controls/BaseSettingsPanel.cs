@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 using Appccelerate.EventBroker;
 using BelnoBex.FlightSimulation.FsAtcChatter.Configuration;
@@ -8,6 +9,11 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Controls
 	public class BaseSettingsPanel : UserControl
 	{
 		protected IConfig mConfig;
+
+		/// <summary>
+		/// Set while Populate fills the controls, so that filling them saves and publishes nothing.
+		/// </summary>
+		protected bool mPopulating;
 
 		/// <summary>
 		/// Leaves mConfig null and skips event broker registration; only the other constructor sets
@@ -33,6 +39,22 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Controls
 		public virtual void NotifyEscapeKeyPressed(out bool handled)
 		{
 			handled = false;
+		}
+
+		/// <summary>
+		/// Applies a user change: sets it on the config, saves the file and publishes the topic,
+		/// when there is one.
+		/// </summary>
+		protected void Apply(Action change, EventHandler topic)
+		{
+			if (this.mPopulating)
+			{
+				return;
+			}
+
+			change();
+			this.mConfig.Save();
+			topic?.Invoke(this, EventArgs.Empty);
 		}
 	}
 }

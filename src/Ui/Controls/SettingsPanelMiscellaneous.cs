@@ -8,9 +8,6 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Controls
 {
     public partial class SettingsPanelMiscellaneous : BaseSettingsPanel, ISettingsPanel
     {
-        // Set while Populate moves the controls, so their change handlers neither save nor publish.
-        private bool mPopulating;
-
         [Obfuscation(Feature = "renaming", Exclude = true)]
         [EventPublication(EventTopics.AlwaysOnTopChanged)]
         public event EventHandler AlwaysOnTopChanged;
@@ -38,22 +35,6 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Controls
             this.SpinMinimumDelay.Value = this.mConfig.MinimumDelay;
             this.SpinMaximumDelay.Value = this.mConfig.MaximumDelay;
             this.mPopulating = false;
-        }
-
-        /// <summary>
-        /// Applies a user change: sets it on the config, saves the file and publishes the topic,
-        /// when there is one.
-        /// </summary>
-        private void Apply(Action change, EventHandler topic)
-        {
-            if (this.mPopulating)
-            {
-                return;
-            }
-
-            change();
-            this.mConfig.Save();
-            topic?.Invoke(this, EventArgs.Empty);
         }
 
         private void ChkAlwaysOnTop_CheckedChanged(object sender, EventArgs e) =>

@@ -11,10 +11,6 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Controls
 {
     public partial class SettingsPanelOutputDevice : BaseSettingsPanel, ISettingsPanel
     {
-        // Set while Populate selects the configured device, so the selection is neither saved nor
-        // published.
-        private bool mPopulating;
-
         [Obfuscation(Feature = "renaming", Exclude = true)]
         [EventPublication(EventTopics.OutputDeviceChanged)]
         public event EventHandler OutputDeviceChanged;
@@ -35,16 +31,12 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Controls
 
         private void LstDevices_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (this.mPopulating)
-            {
-                return;
-            }
-
             var device = (DirectSoundDeviceInfo)this.LstDevices.SelectedItem;
-            this.mConfig.OutputDevice = device.Guid.ToString();
-            this.mConfig.Save();
-            Log.Information("Output device set to {Device}", device.Description);
-            this.OutputDeviceChanged.Invoke(this, EventArgs.Empty);
+            this.Apply(() =>
+            {
+                this.mConfig.OutputDevice = device.Guid.ToString();
+                Log.Information("Output device set to {Device}", device.Description);
+            }, this.OutputDeviceChanged);
         }
     }
 }

@@ -8,9 +8,6 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Controls
 {
     public partial class SettingsPanelRadios : BaseSettingsPanel, ISettingsPanel
     {
-        // Set while Populate moves the controls, so their change handlers neither save nor publish.
-        private bool mPopulating;
-
         [Obfuscation(Feature = "renaming", Exclude = true)]
         [EventPublication(EventTopics.AutomaticModeChanged)]
         public event EventHandler AutomaticModeChanged;
@@ -42,22 +39,6 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Controls
             this.ChkFollowTxRadio.Checked = this.mConfig.FollowTxRadio;
             this.ChkUseSayIntentions.Checked = this.mConfig.UseSayIntentions;
             this.mPopulating = false;
-        }
-
-        /// <summary>
-        /// Applies a user change: sets it on the config, saves the file and publishes the topic,
-        /// when there is one.
-        /// </summary>
-        private void Apply(Action change, EventHandler topic)
-        {
-            if (this.mPopulating)
-            {
-                return;
-            }
-
-            change();
-            this.mConfig.Save();
-            topic?.Invoke(this, EventArgs.Empty);
         }
 
         private void ChkAutomaticMode_CheckedChanged(object sender, EventArgs e) =>
