@@ -32,14 +32,15 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
         /// </summary>
         private static NearestFacilitiesForm ShowFormNearKbtv(State state, ISimAdapter sim)
         {
-            // Services registered with no context run their handlers at once; the form's handler
-            // is posted to this thread and runs in DoEvents.
+            // Services and the form are registered with no context, so their handlers run at once
+            // (Mono would post the form's to the first thread that used Windows Forms in the process).
             SynchronizationContext.SetSynchronizationContext(null);
             var broker = new EventBroker();
             state.StartupPath = AppDomain.CurrentDomain.BaseDirectory;
             state.Location = new WorldPoint(44.4657, -73.1479);
             var repository = new FacilityRepository(state, new Config(), broker);
             var manager = new NearestFacilitiesManager(broker, repository, state);
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             var form = new NearestFacilitiesForm(broker, state, manager, sim);
             form.Show();
             Task.Run(() => repository.LoadFacilities()).Wait();

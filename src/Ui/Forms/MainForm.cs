@@ -476,7 +476,8 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
                 control.CheckedChanged += this.CountryCheckBox_CheckedChanged;
             }
 
-            // Update the Active countries label to be accurate after the new country is selected
+            // Update the controller type counts and the Active countries label for the new country
+            this.UpdateClipCountsByControllerType();
             this.FilterLabel.Text = $"Active Countries: [{this.mState.SelectedCountries.Count()}]";
         }
 
@@ -603,9 +604,11 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
 
         private void ControllerTypeRadioButton_Click(object sender, EventArgs e)
         {
-            // If we're in automatic mode, don't allow manual switches
+            // If we're in automatic mode, don't allow manual switches. Mono checks a radio button
+            // on click even with AutoCheck off, so the buttons are put back to the state.
             if (this.mConfig.AutomaticMode)
             {
+                this.CheckSelectedControllerType();
                 return;
             }
 
@@ -838,6 +841,8 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
             {
                 if (this.PromptToDisableFollowTxRadio() == DialogResult.No)
                 {
+                    // Mono checks the clicked button even with AutoCheck off
+                    this.SetActiveRadioButtonStates();
                     return;
                 }
 
@@ -870,6 +875,8 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
             {
                 if (this.PromptToDisableFollowTxRadio() == DialogResult.No)
                 {
+                    // Mono checks the clicked button even with AutoCheck off
+                    this.SetActiveRadioButtonStates();
                     return;
                 }
 
