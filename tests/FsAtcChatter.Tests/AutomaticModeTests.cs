@@ -22,13 +22,6 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
 {
     public class AutomaticModeTests
     {
-        private class IdleSim : ISimAdapter
-        {
-            public bool IsConnected => false;
-            public SimulatorType ActiveSimulatorType => SimulatorType.None;
-            public void SetComFrequency(byte index, uint frequency) { }
-        }
-
         /// <summary>Plays the simulator and settings side of the broker.</summary>
         public class Sim
         {
@@ -74,7 +67,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
             // With no context the services' handlers run at once on the publishing thread.
             SynchronizationContext.SetSynchronizationContext(null);
             var kernel = new StandardKernel(new CommonBindings());
-            kernel.Bind<ISimAdapter>().ToConstant(new IdleSim());
+            kernel.Bind<ISimAdapter>().ToConstant(new PlaybackTests.IdleSim());
             state = kernel.Get<IState>();
             state.StartupPath = startupPath;
             config = kernel.Get<IConfig>();

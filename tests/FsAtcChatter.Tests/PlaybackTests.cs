@@ -48,7 +48,10 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
             }
         }
 
-        private class IdleSim : ISimAdapter
+        /// <summary>
+        /// A simulator that is not connected.
+        /// </summary>
+        internal class IdleSim : ISimAdapter
         {
             public bool IsConnected => false;
 
