@@ -387,10 +387,11 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
             this.PopulateForm();
 
             // Minimising last lets the form load with the full layout and saved state before it
-            // goes to the taskbar.
+            // goes to the taskbar. It is posted because Mono drops a minimise asked for before the
+            // form is first shown.
             if (this.mConfig.MinimizeOnStartup)
             {
-                this.WindowState = FormWindowState.Minimized;
+                this.BeginInvoke(new Action(() => this.WindowState = FormWindowState.Minimized));
             }
         }
 
@@ -604,7 +605,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
 
         private void ControllerTypeRadioButton_Click(object sender, EventArgs e)
         {
-            // If we're in automatic mode, don't allow manual switches. Mono checks a radio button
+            // If we're in automatic mode, don't allow manual switches. Mono toggles a radio button
             // on click even with AutoCheck off, so the buttons are put back to the state.
             if (this.mConfig.AutomaticMode)
             {
@@ -612,11 +613,12 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
                 return;
             }
 
-            // If clicking the selected radio button, don't do anything
+            // If clicking the selected radio button, don't do anything but put it back (Mono toggles it)
             var selectedControllerType = (ControllerType)(sender as RadioButton).Tag;
 
             if (this.mState.SelectedControllerType == selectedControllerType)
             {
+                this.CheckSelectedControllerType();
                 return;
             }
 
@@ -830,9 +832,10 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
 
         private void RdoActiveRadioCom1_Click(object sender, EventArgs e)
         {
-            // Already active, do nothing
+            // Already active, do nothing but put the buttons back (Mono toggles the clicked one)
             if (this.mState.UseCom1)
             {
+                this.SetActiveRadioButtonStates();
                 return;
             }
 
@@ -841,7 +844,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
             {
                 if (this.PromptToDisableFollowTxRadio() == DialogResult.No)
                 {
-                    // Mono checks the clicked button even with AutoCheck off
+                    // Mono toggles the clicked button even with AutoCheck off
                     this.SetActiveRadioButtonStates();
                     return;
                 }
@@ -864,9 +867,10 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
 
         private void RdoActiveRadioCom2_Click(object sender, EventArgs e)
         {
-            // Already active, do nothing
+            // Already active, do nothing but put the buttons back (Mono toggles the clicked one)
             if (!this.mState.UseCom1)
             {
+                this.SetActiveRadioButtonStates();
                 return;
             }
 
@@ -875,7 +879,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
             {
                 if (this.PromptToDisableFollowTxRadio() == DialogResult.No)
                 {
-                    // Mono checks the clicked button even with AutoCheck off
+                    // Mono toggles the clicked button even with AutoCheck off
                     this.SetActiveRadioButtonStates();
                     return;
                 }
