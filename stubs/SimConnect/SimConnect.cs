@@ -18,7 +18,7 @@ using Timer = System.Threading.Timer;
 
 namespace Microsoft.FlightSimulator.SimConnect
 {
-    public class SimConnect : IDisposable
+    public class SimConnect
     {
         public const uint SIMCONNECT_UNUSED = uint.MaxValue;
         public const uint SIMCONNECT_OBJECT_ID_USER = 0;
@@ -139,11 +139,12 @@ namespace Microsoft.FlightSimulator.SimConnect
                 case "COM_RADIO_SET":
                 case "COM2_RADIO_SET":
                     // BCD16 of the MHz digits without the leading 1 and the last kHz digit: 0x1830 is 118.300.
+                    // A last digit of 2 or 7 is a 25 kHz channel: 0x2197 is 121.975.
                     if (!uint.TryParse(data.ToString("X"), out var digits))
                     {
                         return;
                     }
-                    khz = 100000 + digits * 10;
+                    khz = 100000 + digits * 10 + (digits % 5 == 2 ? 5u : 0u);
                     break;
                 default:
                     return;
@@ -175,7 +176,7 @@ namespace Microsoft.FlightSimulator.SimConnect
             if (text == null)
             {
                 mQuit = true;
-                Dispose();
+                mTimer?.Dispose();
                 OnRecvQuit?.Invoke(this, new SIMCONNECT_RECV());
                 return;
             }
@@ -223,7 +224,6 @@ namespace Microsoft.FlightSimulator.SimConnect
                 OnRecvSimobjectData?.Invoke(this, new SIMCONNECT_RECV_SIMOBJECT_DATA
                                                   {
                                                       dwRequestID = request.RequestId,
-                                                      dwDefineID = request.DefineId,
                                                       dwData = new[] { Build(definition, data) }
                                                   });
             }
@@ -234,11 +234,6 @@ namespace Microsoft.FlightSimulator.SimConnect
                 OnRecvEvent?.Invoke(this, new SIMCONNECT_RECV_EVENT { uEventID = mPauseEventId.Value, dwData = paused ? 1u : 0u });
             }
             mPaused = paused;
-        }
-
-        public void Dispose()
-        {
-            mTimer?.Dispose();
         }
 
         private Definition GetDefinition(Enum defineId)

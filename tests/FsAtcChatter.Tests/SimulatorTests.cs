@@ -38,16 +38,16 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
         }
 
         /// <summary>
-        /// 118.275 survives tuning in Hz; the BCD event drops the last kHz digit, so the stand-in
-        /// simulator reads back 118.270.
+        /// 118.285 survives tuning in Hz; the BCD event drops the last kHz digit, so the stand-in
+        /// simulator reads back 118.280, while the 25 kHz channel 118.275 comes back whole.
         /// </summary>
         [Theory]
-        [InlineData("11.0.282174.999", 1, 118275u)]
-        [InlineData("12.1.282174.999", 2, 118275u)]
-        [InlineData("5.3.17.28160", 2, 118275u)]
-        [InlineData("4.5.14.34698", 1, 118270u)]
-        [InlineData("10.0.61637.0", 2, 118270u)]
-        public void SetComFrequencyTunesInTheSimulatorsUnit(string version, byte radio, uint expected)
+        [InlineData("11.0.282174.999", 1, 118285u, 118285u)]
+        [InlineData("12.1.282174.999", 2, 118285u, 118285u)]
+        [InlineData("5.3.17.28160", 2, 118285u, 118285u)]
+        [InlineData("4.5.14.34698", 1, 118275u, 118275u)]
+        [InlineData("10.0.61637.0", 2, 118285u, 118280u)]
+        public void SetComFrequencyTunesInTheSimulatorsUnit(string version, byte radio, uint frequency, uint expected)
         {
             var file = Path.GetTempFileName();
             File.WriteAllText(file, $"ApplicationVersion={version}\nCOM ACTIVE FREQUENCY:1=121900\nCOM ACTIVE FREQUENCY:2=121900\n");
@@ -61,7 +61,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
                 adapter.OnSessionStarted(null, EventArgs.Empty);
                 Pump(() => adapter.ActiveSimulatorType != SimulatorType.None);
 
-                adapter.SetComFrequency(radio, 118275);
+                adapter.SetComFrequency(radio, frequency);
 
                 var tuned = File.ReadAllLines(file).Single(l => l.StartsWith($"COM ACTIVE FREQUENCY:{radio}="));
                 Assert.Equal($"COM ACTIVE FREQUENCY:{radio}={expected}", tuned);
