@@ -3,13 +3,13 @@ using Appccelerate.EventBroker.Handlers;
 using Appccelerate.EventBroker.Events;
 using Serilog;
 using System;
-using BelnoBex.FlightSimulation.FsAtcChatter.Common;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using SharpDX;
 using SharpDX.DirectInput;
+using BelnoBex.FlightSimulation.FsAtcChatter.Common;
 using BelnoBex.FlightSimulation.FsAtcChatter.Configuration;
 using BelnoBex.FlightSimulation.FsAtcChatter.Session;
 

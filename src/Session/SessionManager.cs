@@ -1,10 +1,10 @@
 using Appccelerate.EventBroker;
 using Appccelerate.EventBroker.Handlers;
 using System;
-using BelnoBex.FlightSimulation.FsAtcChatter.Common;
 using System.Reflection;
 using System.Threading.Tasks;
 using BelnoBex.FlightSimulation.FsAtcChatter.Clips;
+using BelnoBex.FlightSimulation.FsAtcChatter.Common;
 using BelnoBex.FlightSimulation.FsAtcChatter.Configuration;
 using BelnoBex.FlightSimulation.FsAtcChatter.Facilities;
 using BelnoBex.FlightSimulation.FsAtcChatter.Updates;

@@ -11,12 +11,12 @@ using System.Threading;
 
 namespace NAudio.Wave
 {
-    public class DirectSoundOut : IWavePlayer
+    public class DirectSoundOut
     {
         private static readonly DirectSoundDeviceInfo[] mDevices =
         {
-            new DirectSoundDeviceInfo { Guid = new Guid("def00000-9c6d-47ed-aaf1-4dda8f2b5c03"), Description = "Primary Sound Driver", ModuleName = "" },
-            new DirectSoundDeviceInfo { Guid = new Guid("5a1f3c2e-7b44-4d0e-9c1a-0b6e2f8d4a71"), Description = "Speakers (Virtual Audio Device)", ModuleName = "{0.0.0.00000000}.{5a1f3c2e-7b44-4d0e-9c1a-0b6e2f8d4a71}" }
+            new DirectSoundDeviceInfo { Guid = new Guid("def00000-9c6d-47ed-aaf1-4dda8f2b5c03"), Description = "Primary Sound Driver" },
+            new DirectSoundDeviceInfo { Guid = new Guid("5a1f3c2e-7b44-4d0e-9c1a-0b6e2f8d4a71"), Description = "Speakers (Virtual Audio Device)" }
         };
 
         private readonly object mLock = new object();
@@ -30,10 +30,6 @@ namespace NAudio.Wave
         public event EventHandler<StoppedEventArgs> PlaybackStopped;
 
         public PlaybackState PlaybackState => mPlaybackState;
-
-        public WaveFormat OutputWaveFormat => mProvider?.WaveFormat;
-
-        public float Volume { get; set; } = 1f;
 
         public DirectSoundOut(Guid device)
         {
@@ -56,12 +52,6 @@ namespace NAudio.Wave
                 {
                     throw new InvalidOperationException("Must call Init first");
                 }
-                if (mPlaybackState == PlaybackState.Paused)
-                {
-                    mPlaybackState = PlaybackState.Playing;
-                    Monitor.PulseAll(mLock);
-                    return;
-                }
                 if (mPlaybackState == PlaybackState.Playing)
                 {
                     return;
@@ -70,17 +60,6 @@ namespace NAudio.Wave
                 mPlaybackState = PlaybackState.Playing;
                 mThread = new Thread(PlaybackThread) { IsBackground = true, Name = "DirectSoundOut" };
                 mThread.Start();
-            }
-        }
-
-        public void Pause()
-        {
-            lock (mLock)
-            {
-                if (mPlaybackState == PlaybackState.Playing)
-                {
-                    mPlaybackState = PlaybackState.Paused;
-                }
             }
         }
 
@@ -117,18 +96,9 @@ namespace NAudio.Wave
                 long played = 0;
                 while (true)
                 {
-                    lock (mLock)
+                    if (mPlaybackState == PlaybackState.Stopped)
                     {
-                        while (mPlaybackState == PlaybackState.Paused)
-                        {
-                            clock.Stop();
-                            Monitor.Wait(mLock);
-                            clock.Start();
-                        }
-                        if (mPlaybackState == PlaybackState.Stopped)
-                        {
-                            break;
-                        }
+                        break;
                     }
                     var read = mProvider.Read(buffer, 0, buffer.Length);
                     if (read == 0)

@@ -12,14 +12,12 @@ namespace SharpDX.DirectInput
 {
     public enum DeviceClass
     {
-        All = 0,
         GameControl = 4,
     }
 
     [Flags]
     public enum DeviceEnumerationFlags
     {
-        AllDevices = 0,
         AttachedOnly = 1,
     }
 
@@ -27,7 +25,6 @@ namespace SharpDX.DirectInput
     {
         public Guid InstanceGuid { get; internal set; }
         public string InstanceName { get; internal set; }
-        public string ProductName { get; internal set; }
         internal int[] PressedButtons { get; set; }
     }
 
@@ -38,7 +35,7 @@ namespace SharpDX.DirectInput
 
     public class DirectInput
     {
-        public const string StandInFileVariable = "DIRECTINPUT_STANDIN_FILE";
+        public const string FILE_VARIABLE = "DIRECTINPUT_STANDIN_FILE";
 
         /// <summary>
         /// Every device in the file counts as an attached game controller, so both arguments only
@@ -46,7 +43,7 @@ namespace SharpDX.DirectInput
         /// </summary>
         public IList<DeviceInstance> GetDevices(DeviceClass deviceClass, DeviceEnumerationFlags flags)
         {
-            string path = Environment.GetEnvironmentVariable(StandInFileVariable);
+            string path = Environment.GetEnvironmentVariable(FILE_VARIABLE);
             if (string.IsNullOrEmpty(path) || !File.Exists(path))
             {
                 return new List<DeviceInstance>();
@@ -58,7 +55,6 @@ namespace SharpDX.DirectInput
                 {
                     InstanceGuid = new Guid(parts[0].Trim()),
                     InstanceName = parts[1].Trim(),
-                    ProductName = parts[1].Trim(),
                     PressedButtons = parts[2].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select((x) => int.Parse(x.Trim())).ToArray(),
                 })
                 .ToList();

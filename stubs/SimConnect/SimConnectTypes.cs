@@ -4,45 +4,33 @@ namespace Microsoft.FlightSimulator.SimConnect
 {
     public enum SIMCONNECT_DATATYPE
     {
-        INVALID,
-        INT32,
-        INT64,
-        FLOAT32,
-        FLOAT64,
+        INT32 = 1,
+        FLOAT64 = 4,
     }
 
     public enum SIMCONNECT_PERIOD
     {
-        NEVER,
-        ONCE,
-        VISUAL_FRAME,
-        SIM_FRAME,
-        SECOND,
+        SIM_FRAME = 3,
+        SECOND = 4,
     }
 
     public enum SIMCONNECT_DATA_REQUEST_FLAG
     {
-        DEFAULT = 0,
         CHANGED = 1,
-        TAGGED = 2,
     }
 
     public enum SIMCONNECT_EVENT_FLAG
     {
-        DEFAULT = 0,
         GROUPID_IS_PRIORITY = 0x10,
     }
 
+    /// <summary>
+    /// The values are the ones the simulator reports in dwException, which the adapter logs.
+    /// </summary>
     public enum SIMCONNECT_EXCEPTION : uint
     {
-        NONE,
-        ERROR,
-        SIZE_MISMATCH,
-        UNRECOGNIZED_ID,
-        UNOPENED,
-        VERSION_MISMATCH,
-        TOO_MANY_GROUPS,
-        NAME_UNRECOGNIZED,
+        UNRECOGNIZED_ID = 3,
+        NAME_UNRECOGNIZED = 7,
     }
 
     public class SIMCONNECT_RECV
@@ -72,7 +60,6 @@ namespace Microsoft.FlightSimulator.SimConnect
     public class SIMCONNECT_RECV_SIMOBJECT_DATA : SIMCONNECT_RECV
     {
         public uint dwRequestID;
-        public uint dwDefineID;
         public object[] dwData;
     }
 }

@@ -108,6 +108,8 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
             WindowsFormsSynchronizationContext.AutoInstall = true;
             form.Show();
             repository.LoadClips().Wait();
+            // MainForm opens the form only after IsUpdateAvailable found a newer manifest.
+            Assert.True(kernel.Get<IClipUpdateManager>().IsUpdateAvailable().Result);
             bool visibleWhileOpen = state.ClipLibraryUpdateFormVisible;
             Assert.True(form.UpdateLibrary().Wait(TimeSpan.FromSeconds(60)));
             form.Close();

@@ -70,7 +70,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Simulator.SimConnect
 
             // The adapter needs a window handle because SimConnect notifies through window
             // messages. It must exist before Connect passes Handle.
-            CreateHandle(new CreateParams { Caption = string.Empty }); // Create window to handle SimConnect messages
+            CreateHandle(new CreateParams { Caption = "" });        // Create window to handle SimConnect messages
 
             mReconnectTimer = new Timer                             // Create timer for simulator connect / re-connect
                               {

@@ -49,7 +49,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Controls
             foreach (AssignableAction action in Enum.GetValues(typeof(AssignableAction)))
             {
                 this.TlpAssignments.Controls.Add(new Label { Text = DisplayName(action), AutoSize = true, Anchor = AnchorStyles.Left });
-                this.TlpAssignments.Controls.Add(mButtonLabels[action] = new Label { AutoSize = true, Anchor = AnchorStyles.Left });
+                this.TlpAssignments.Controls.Add(this.mButtonLabels[action] = new Label { AutoSize = true, Anchor = AnchorStyles.Left });
                 this.TlpAssignments.Controls.Add(this.CreateButton("Assign", (s, e) => this.StartAssigning(action)));
                 this.TlpAssignments.Controls.Add(this.CreateButton("Clear", (s, e) => this.Clear(action)));
             }
@@ -57,15 +57,15 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Controls
 
         public void Populate()
         {
-            foreach (var pair in mButtonLabels)
+            foreach (var pair in this.mButtonLabels)
             {
-                pair.Value.Text = mConfig.JoystickAssignments.FirstOrDefault((x) => x.Action == pair.Key)?.JoystickButton.ToString() ?? "(none)";
+                pair.Value.Text = this.mConfig.JoystickAssignments.FirstOrDefault((x) => x.Action == pair.Key)?.JoystickButton.ToString() ?? "(none)";
             }
         }
 
         public override void NotifyEscapeKeyPressed(out bool handled)
         {
-            handled = mAssigningAction.HasValue;
+            handled = this.mAssigningAction.HasValue;
             if (handled)
             {
                 this.StopAssigning();
@@ -107,12 +107,12 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Controls
 
         private void StartAssigning(AssignableAction action)
         {
-            if (mAssigningAction.HasValue)
+            if (this.mAssigningAction.HasValue)
             {
                 return;
             }
-            mAssigningAction = action;
-            mHeldButtons = this.ReadPressedButtons().Keys.ToHashSet();
+            this.mAssigningAction = action;
+            this.mHeldButtons = this.ReadPressedButtons().Keys.ToHashSet();
             this.LblWaiting.Text = $"Press a joystick button for {DisplayName(action)} (Esc cancels)";
             this.JoystickAssignmentStarted(this, new EventArgs<AssignableAction>(action));
             this.TmrPoll.Start();
@@ -121,37 +121,37 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Controls
         private void StopAssigning()
         {
             this.TmrPoll.Stop();
-            mAssigningAction = null;
-            foreach (Joystick joystick in mJoysticks.Values)
+            this.mAssigningAction = null;
+            foreach (Joystick joystick in this.mJoysticks.Values)
             {
                 joystick.Unacquire();
                 joystick.Dispose();
             }
-            mJoysticks.Clear();
+            this.mJoysticks.Clear();
             this.LblWaiting.Text = "";
         }
 
         private void Clear(AssignableAction action)
         {
-            mConfig.JoystickAssignments.RemoveAll((x) => x.Action == action);
-            mConfig.Save();
+            this.mConfig.JoystickAssignments.RemoveAll((x) => x.Action == action);
+            this.mConfig.Save();
             this.Populate();
         }
 
         private void TmrPoll_Tick(object sender, EventArgs e)
         {
             Dictionary<string, JoystickButton> pressed = this.ReadPressedButtons();
-            mHeldButtons.IntersectWith(pressed.Keys);
-            JoystickButton button = pressed.Where((x) => !mHeldButtons.Contains(x.Key)).Select((x) => x.Value).FirstOrDefault();
+            this.mHeldButtons.IntersectWith(pressed.Keys);
+            JoystickButton button = pressed.Where((x) => !this.mHeldButtons.Contains(x.Key)).Select((x) => x.Value).FirstOrDefault();
             if (button == null)
             {
                 return;
             }
-            AssignableAction action = mAssigningAction.Value;
+            AssignableAction action = this.mAssigningAction.Value;
             Log.Information("Assigned {Button} to {Action}", button, action);
-            mConfig.JoystickAssignments.RemoveAll((x) => x.Action == action);
-            mConfig.JoystickAssignments.Add(new JoystickAssignment { Action = action, JoystickButton = button });
-            mConfig.Save();
+            this.mConfig.JoystickAssignments.RemoveAll((x) => x.Action == action);
+            this.mConfig.JoystickAssignments.Add(new JoystickAssignment { Action = action, JoystickButton = button });
+            this.mConfig.Save();
             this.StopAssigning();
             this.JoystickAssignmentCompleted(this, EventArgs.Empty);
             this.Populate();
@@ -164,15 +164,15 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Controls
         private Dictionary<string, JoystickButton> ReadPressedButtons()
         {
             var pressed = new Dictionary<string, JoystickButton>();
-            foreach (DeviceInstance device in mDirectInput.GetDevices(DeviceClass.GameControl, DeviceEnumerationFlags.AttachedOnly))
+            foreach (DeviceInstance device in this.mDirectInput.GetDevices(DeviceClass.GameControl, DeviceEnumerationFlags.AttachedOnly))
             {
                 try
                 {
-                    if (!mJoysticks.TryGetValue(device.InstanceGuid, out Joystick joystick))
+                    if (!this.mJoysticks.TryGetValue(device.InstanceGuid, out Joystick joystick))
                     {
-                        joystick = new Joystick(mDirectInput, device.InstanceGuid);
+                        joystick = new Joystick(this.mDirectInput, device.InstanceGuid);
                         joystick.Acquire();
-                        mJoysticks[device.InstanceGuid] = joystick;
+                        this.mJoysticks[device.InstanceGuid] = joystick;
                     }
                     bool[] buttons = joystick.GetCurrentState().Buttons;
                     for (int i = 0; i < buttons.Length; i++)

@@ -29,7 +29,6 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Controls
             this.ChkCloseOnSimDisconnected.Checked = this.mConfig.CloseOnSimDisconnected;
             this.ChkCheckForUpdates.Checked = this.mConfig.CheckForUpdates;
             this.ChkCheckForBetaVersions.Checked = this.mConfig.CheckForBetaVersions;
-            this.ChkCheckForBetaVersions.Enabled = this.mConfig.CheckForUpdates;
             this.ChkCheckForClipUpdates.Checked = this.mConfig.CheckForClipUpdates;
             this.ChkUseLittleNavMap.Checked = this.mConfig.UseLittleNavMap;
             this.SpinMinimumDelay.Value = this.mConfig.MinimumDelay;
@@ -37,35 +36,49 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Controls
             this.mPopulating = false;
         }
 
-        private void ChkAlwaysOnTop_CheckedChanged(object sender, EventArgs e) =>
+        private void ChkAlwaysOnTop_CheckedChanged(object sender, EventArgs e)
+        {
             this.Apply(() => this.mConfig.AlwaysOnTop = this.ChkAlwaysOnTop.Checked, this.AlwaysOnTopChanged);
+        }
 
-        private void ChkMinimizeOnStartup_CheckedChanged(object sender, EventArgs e) =>
+        private void ChkMinimizeOnStartup_CheckedChanged(object sender, EventArgs e)
+        {
             this.Apply(() => this.mConfig.MinimizeOnStartup = this.ChkMinimizeOnStartup.Checked, null);
+        }
 
-        private void ChkCloseOnSimDisconnected_CheckedChanged(object sender, EventArgs e) =>
+        private void ChkCloseOnSimDisconnected_CheckedChanged(object sender, EventArgs e)
+        {
             this.Apply(() => this.mConfig.CloseOnSimDisconnected = this.ChkCloseOnSimDisconnected.Checked, null);
+        }
 
         private void ChkCheckForUpdates_CheckedChanged(object sender, EventArgs e)
         {
-            // Beta versions are only looked for during the program update check.
-            this.ChkCheckForBetaVersions.Enabled = this.ChkCheckForUpdates.Checked;
             this.Apply(() => this.mConfig.CheckForUpdates = this.ChkCheckForUpdates.Checked, null);
         }
 
-        private void ChkCheckForBetaVersions_CheckedChanged(object sender, EventArgs e) =>
+        private void ChkCheckForBetaVersions_CheckedChanged(object sender, EventArgs e)
+        {
             this.Apply(() => this.mConfig.CheckForBetaVersions = this.ChkCheckForBetaVersions.Checked, null);
+        }
 
-        private void ChkCheckForClipUpdates_CheckedChanged(object sender, EventArgs e) =>
+        private void ChkCheckForClipUpdates_CheckedChanged(object sender, EventArgs e)
+        {
             this.Apply(() => this.mConfig.CheckForClipUpdates = this.ChkCheckForClipUpdates.Checked, null);
+        }
 
-        private void ChkUseLittleNavMap_CheckedChanged(object sender, EventArgs e) =>
+        private void ChkUseLittleNavMap_CheckedChanged(object sender, EventArgs e)
+        {
             this.Apply(() => this.mConfig.UseLittleNavMap = this.ChkUseLittleNavMap.Checked, this.UseLittleNavMapStateChanged);
+        }
 
-        private void SpinMinimumDelay_ValueChanged(object sender, EventArgs e) =>
+        private void SpinMinimumDelay_ValueChanged(object sender, EventArgs e)
+        {
             this.Apply(() => this.mConfig.MinimumDelay = (int)this.SpinMinimumDelay.Value, null);
+        }
 
-        private void SpinMaximumDelay_ValueChanged(object sender, EventArgs e) =>
+        private void SpinMaximumDelay_ValueChanged(object sender, EventArgs e)
+        {
             this.Apply(() => this.mConfig.MaximumDelay = (int)this.SpinMaximumDelay.Value, null);
+        }
     }
 }

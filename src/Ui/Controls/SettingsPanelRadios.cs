@@ -41,19 +41,29 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Controls
             this.mPopulating = false;
         }
 
-        private void ChkAutomaticMode_CheckedChanged(object sender, EventArgs e) =>
+        private void ChkAutomaticMode_CheckedChanged(object sender, EventArgs e)
+        {
             this.Apply(() => this.mConfig.AutomaticMode = this.ChkAutomaticMode.Checked, this.AutomaticModeChanged);
+        }
 
-        private void ChkCenterOverride_CheckedChanged(object sender, EventArgs e) =>
+        private void ChkCenterOverride_CheckedChanged(object sender, EventArgs e)
+        {
             this.Apply(() => this.mConfig.CenterOverride = this.ChkCenterOverride.Checked, this.CenterOverrideChanged);
+        }
 
-        private void ChkRequireRadioPower_CheckedChanged(object sender, EventArgs e) =>
+        private void ChkRequireRadioPower_CheckedChanged(object sender, EventArgs e)
+        {
             this.Apply(() => this.mConfig.RequireRadioPower = this.ChkRequireRadioPower.Checked, this.RequireRadioPowerChanged);
+        }
 
-        private void ChkFollowTxRadio_CheckedChanged(object sender, EventArgs e) =>
+        private void ChkFollowTxRadio_CheckedChanged(object sender, EventArgs e)
+        {
             this.Apply(() => this.mConfig.FollowTxRadio = this.ChkFollowTxRadio.Checked, this.FollowTxRadioChanged);
+        }
 
-        private void ChkUseSayIntentions_CheckedChanged(object sender, EventArgs e) =>
+        private void ChkUseSayIntentions_CheckedChanged(object sender, EventArgs e)
+        {
             this.Apply(() => this.mConfig.UseSayIntentions = this.ChkUseSayIntentions.Checked, null);
+        }
     }
 }

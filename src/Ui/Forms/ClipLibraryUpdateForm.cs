@@ -79,11 +79,6 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
 
             try
             {
-                if (this.mClipUpdateManager.AvailableManifestVersion == null)
-                {
-                    await this.mClipUpdateManager.IsUpdateAvailable();
-                }
-
                 var available = await this.mClipUpdateManager.GetAvailableClips();
                 var present = this.mClipRepository.Clips.ToDictionary(r => r.Key,
                     r => r.Value.ToDictionary(c => c.Key, c => c.Value.Select(Path.GetFileName).ToList()));

@@ -59,7 +59,6 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
             this.LvwFacilities.TabIndex = 1;
             this.LvwFacilities.UseCompatibleStateImageBehavior = false;
             this.LvwFacilities.View = System.Windows.Forms.View.Details;
-            this.LvwFacilities.DoubleClick += new System.EventHandler(this.BtnTune_Click);
             // 
             // ColType
             // 
