@@ -119,12 +119,9 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
         public void MainFormStatusShowsPowerOverrideRangeAndFacility()
         {
             using var kernel = KernelNearKbtv(out var state, out var sim);
-            // Under Mono a form's installed context posts to the first thread that used Windows Forms
-            // in the process, which need not be this one; with none the form's handlers run at once.
-            WindowsFormsSynchronizationContext.AutoInstall = false;
-            var form = kernel.Get<MainForm>();
-            string Status() => form.Controls.Find("LblStatus", true).Single().Text;
-            var com1 = form.Controls.Find("RdoActiveRadioCom1", true).Single();
+            var form = WinForms.WithoutContext(() => kernel.Get<MainForm>());
+            string Status() => WinForms.Find<Label>(form, "LblStatus").Text;
+            var com1 = WinForms.Find<RadioButton>(form, "RdoActiveRadioCom1");
 
             sim.Tune(118300, power: false);
             Assert.Equal("COM1 is not powered - chatter paused", Status());
@@ -143,7 +140,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
 
             // Mono checks a clicked radio button even with AutoCheck off; a refused click must not show.
             form.Show();
-            var approach = form.Controls.Find("FlpControllerTypes", true).Single().Controls.Cast<RadioButton>().Single(b => (ControllerType)b.Tag == ControllerType.Approach);
+            var approach = WinForms.Find<FlowLayoutPanel>(form, "FlpControllerTypes").Controls.Cast<RadioButton>().Single(b => (ControllerType)b.Tag == ControllerType.Approach);
             approach.PerformClick();
             Assert.False(approach.Checked);
         }
@@ -155,9 +152,16 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandText = "CREATE TABLE boundary(name, com_type, com_frequency, min_laty, max_laty, min_lonx, max_lonx, com_name);"
-                + "CREATE TABLE airport(airport_id, ident, laty, lonx); CREATE TABLE com(airport_id, type, frequency, name);"
-                + string.Concat(idents.Select((ident, i) => $"INSERT INTO airport VALUES({i}, '{ident}', 0.0, 0.0); INSERT INTO com VALUES({i}, 'T', 118000, '');"));
+                + "CREATE TABLE airport(airport_id, ident, laty, lonx); CREATE TABLE com(airport_id, type, frequency, name);";
             command.ExecuteNonQuery();
+            for (int i = 0; i < idents.Length; i++)
+            {
+                var insert = connection.CreateCommand();
+                insert.CommandText = "INSERT INTO airport VALUES($id, $ident, 0.0, 0.0); INSERT INTO com VALUES($id, 'T', 118000, '');";
+                insert.Parameters.AddWithValue("$id", i);
+                insert.Parameters.AddWithValue("$ident", idents[i]);
+                insert.ExecuteNonQuery();
+            }
         }
 
         [Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using Appccelerate.EventBroker;
 using Appccelerate.EventBroker.Events;
 using BelnoBex.FlightSimulation.FsAtcChatter.Common;
@@ -19,10 +18,14 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
         private readonly EventBroker mBroker = new EventBroker();
         private readonly Config mConfig = new Config { JoystickAssignments = new List<JoystickAssignment>() };
         private readonly State mState = new State();
-        private readonly JoystickMonitor mMonitor;
+        private readonly Publisher mPublisher = new Publisher();
 
         public class Publisher
         {
+            [EventPublication(EventTopics.SessionStarted)]
+            public event EventHandler SessionStarted;
+            [EventPublication(EventTopics.SessionEnded)]
+            public event EventHandler SessionEnded;
             [EventPublication(EventTopics.JoystickAssignmentStarted)]
             public event EventHandler<EventArgs<AssignableAction>> Started;
             [EventPublication(EventTopics.JoystickAssignmentCompleted)]
@@ -30,6 +33,8 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
 
             public void Start(AssignableAction action) => Started(this, new EventArgs<AssignableAction>(action));
             public void Complete() => Completed(this, EventArgs.Empty);
+            public void StartSession() => SessionStarted(this, EventArgs.Empty);
+            public void EndSession() => SessionEnded(this, EventArgs.Empty);
         }
 
         public JoystickMonitorTests()
@@ -38,21 +43,30 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
             Assign(AssignableAction.TogglePlayback, 3);
             Assign(AssignableAction.MomentaryMute, 5);
             Assign(AssignableAction.NextController, 6);
-            mMonitor = new JoystickMonitor(mBroker, mConfig, mState);
+            new JoystickMonitor(mBroker, mConfig, mState);
+            mBroker.Register(mPublisher);
+            // The session starts the poll timer on this thread, whose Windows Forms messages Hold pumps;
+            // Mono starts no timer on a thread that has not pumped yet.
+            WinForms.Pump(0);
+            mPublisher.StartSession();
         }
 
-        public void Dispose() => File.Delete(mFile);
+        public void Dispose()
+        {
+            mPublisher.EndSession();
+            File.Delete(mFile);
+        }
 
         private void Assign(AssignableAction action, int button)
         {
             mConfig.JoystickAssignments.Add(new JoystickAssignment { Action = action, JoystickButton = new JoystickButton { Guid = GUID, Name = "Stick", Button = button } });
         }
 
-        /// <summary>Writes the held buttons to the stand-in's file and runs one poll.</summary>
+        /// <summary>Writes the held buttons to the stand-in's file and lets the timer poll (every 40 ms) a few times.</summary>
         private void Hold(params int[] buttons)
         {
             File.WriteAllText(mFile, $"{GUID}|Stick|{string.Join(",", buttons)}");
-            typeof(JoystickMonitor).GetMethod("CheckTimer_Tick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(mMonitor, new object[] { null, EventArgs.Empty });
+            WinForms.Pump(150);
         }
 
         [Fact]
@@ -87,12 +101,10 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
         [Fact]
         public void ActionBeingAssignedIsIgnoredUntilItsButtonIsPressedAgain()
         {
-            var publisher = new Publisher();
-            mBroker.Register(publisher);
             Hold();
-            publisher.Start(AssignableAction.TogglePlayback);
+            mPublisher.Start(AssignableAction.TogglePlayback);
             Hold(3);
-            publisher.Complete();
+            mPublisher.Complete();
             Hold(3);
             Hold();
             Assert.True(mState.PlayChatter);

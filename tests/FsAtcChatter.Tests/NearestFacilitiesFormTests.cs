@@ -32,26 +32,21 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
         /// </summary>
         private static NearestFacilitiesForm ShowFormNearKbtv(State state, ISimAdapter sim)
         {
-            // With no context every handler, the form's too, runs at once on the publishing thread
-            // (Mono posts all Windows Forms contexts to the thread that made the first one).
+            // With no context every handler, the form's too, runs at once on the publishing thread.
             SynchronizationContext.SetSynchronizationContext(null);
-            WindowsFormsSynchronizationContext.AutoInstall = false;
             var broker = new EventBroker();
             state.StartupPath = AppDomain.CurrentDomain.BaseDirectory;
             state.Location = new WorldPoint(44.4657, -73.1479);
             var repository = new FacilityRepository(state, new Config(), broker);
             var manager = new NearestFacilitiesManager(broker, repository, state);
-            var form = new NearestFacilitiesForm(broker, state, manager, sim);
-            WindowsFormsSynchronizationContext.AutoInstall = true;
+            var form = WinForms.WithoutContext(() => new NearestFacilitiesForm(broker, state, manager, sim));
             form.Show();
             Task.Run(() => repository.LoadFacilities()).Wait();
             Application.DoEvents();
             return form;
         }
 
-        private static T Find<T>(Form form, string name) => (T)(object)form.Controls.Find(name, true).Single();
-
-        private static List<string> Rows(Form form) => Find<ListView>(form, "LvwFacilities").Items.Cast<ListViewItem>()
+        private static List<string> Rows(Form form) => WinForms.Find<ListView>(form, "LvwFacilities").Items.Cast<ListViewItem>()
             .Select(i => $"{i.SubItems[0].Text} {i.SubItems[1].Text} {i.SubItems[3].Text}").ToList();
 
         [Fact]
@@ -65,7 +60,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
                 Assert.Equal(kbtv.OrderBy(r => r), rows.Take(6).OrderBy(r => r));
                 Assert.Equal(new[] { "UNI KMPV 123.000", "CTR KZBW 134.700", "TWR KLEB 125.950" }, rows.Skip(6));
 
-                Find<CheckBox>(form, "ChkTwr").Checked = false;
+                WinForms.Find<CheckBox>(form, "ChkTwr").Checked = false;
 
                 Assert.Equal(rows.Where(r => !r.StartsWith("TWR")), Rows(form));
                 Assert.Equal(FacilityType.Twr, ~state.NearestFacilitiesFilters & FacilityType.Twr);
@@ -79,10 +74,10 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
             var state = new State { UseCom1 = false };
             using (var form = ShowFormNearKbtv(state, sim))
             {
-                Find<ListView>(form, "LvwFacilities").Items.Cast<ListViewItem>().Single(i => i.SubItems[1].Text == "KLEB").Selected = true;
-                Find<Button>(form, "BtnTune").PerformClick();
+                WinForms.Find<ListView>(form, "LvwFacilities").Items.Cast<ListViewItem>().Single(i => i.SubItems[1].Text == "KLEB").Selected = true;
+                WinForms.Find<Button>(form, "BtnTune").PerformClick();
                 state.UseCom1 = true;
-                Find<Button>(form, "BtnTune").PerformClick();
+                WinForms.Find<Button>(form, "BtnTune").PerformClick();
 
                 Assert.Equal(new[] { ((byte)2, 125950u), ((byte)1, 125950u) }, sim.Calls);
             }

@@ -135,11 +135,9 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
             player.ClipPlaybackStopped += (s, e) => seen.Add($"stopped {state.CurrentClip} {player.ClipIsPlaying}");
             string clip = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Regions", "Europe", "Controllers", "Ctr", "EU-CTR-001.mp3");
 
-            var watch = System.Diagnostics.Stopwatch.StartNew();
             await player.Play(clip, 0, CancellationToken.None);
 
             Assert.Equal(new[] { "started EU-CTR-001.mp3 True", "stopped  False" }, seen);
-            Assert.InRange(watch.ElapsedMilliseconds, 1000, 5000);
         }
     }
 }

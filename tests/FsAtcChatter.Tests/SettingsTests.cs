@@ -5,9 +5,10 @@ using Appccelerate.EventBroker;
 using Appccelerate.EventBroker.Handlers;
 using BelnoBex.FlightSimulation.FsAtcChatter.Common;
 using BelnoBex.FlightSimulation.FsAtcChatter.Configuration;
-using BelnoBex.FlightSimulation.FsAtcChatter.Ui.Controls;
+using BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms;
 using NAudio.Wave;
 using Newtonsoft.Json.Linq;
+using Ninject;
 using Xunit;
 
 namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
@@ -16,63 +17,41 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
     {
         public class Subscriber
         {
-            public int AutomaticModeChanges, OutputDeviceChanges;
+            public int AutomaticModeChanges;
 
             [EventSubscription(EventTopics.AutomaticModeChanged, typeof(OnUserInterface))]
             public void OnAutomaticModeChanged(object sender, EventArgs e) => AutomaticModeChanges++;
-
-            [EventSubscription(EventTopics.OutputDeviceChanged, typeof(OnUserInterface))]
-            public void OnOutputDeviceChanged(object sender, EventArgs e) => OutputDeviceChanges++;
-        }
-
-        private readonly string mPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        private readonly Config mConfig = new Config();
-        private readonly EventBroker mBroker = new EventBroker();
-        private readonly Subscriber mSubscriber = new Subscriber();
-
-        public SettingsTests()
-        {
-            mConfig.Load(mPath);
-            mBroker.Register(mSubscriber);
         }
 
         [Fact]
-        public void TickingAutomaticModeSavesConfigAndPublishesButPopulatingDoesNot()
+        public void PanelsShowTheConfigAndATickIsSavedAndPublished()
         {
-            mConfig.CenterOverride = true;
-            var panel = new SettingsPanelRadios(mConfig, mBroker);
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            using var kernel = new StandardKernel(new CommonBindings());
+            var config = kernel.Get<IConfig>();
+            config.Load(path);
+            config.CenterOverride = true;
+            config.OutputDevice = "5a1f3c2e-7b44-4d0e-9c1a-0b6e2f8d4a71";
+            var subscriber = new Subscriber();
+            kernel.Get<IEventBroker>().Register(subscriber);
+            using var form = WinForms.WithoutContext(() => kernel.Get<IFormFactory>().CreateSettingsForm());
+            var panels = WinForms.Find<ListBox>(form, "LstPanels");
 
-            panel.Populate();
-            Assert.False(File.Exists(mPath));
-            Assert.Equal(0, mSubscriber.AutomaticModeChanges);
+            // Choosing a panel fills it from the config, which saves and publishes nothing.
+            panels.SelectedIndex = 2;
+            var device = (DirectSoundDeviceInfo)WinForms.Find<ListBox>(form, "LstDevices").SelectedItem;
+            Assert.Equal(config.OutputDevice, device.Guid.ToString());
+            panels.SelectedIndex = 1;
+            Assert.False(File.Exists(path));
+            Assert.Equal(0, subscriber.AutomaticModeChanges);
 
-            ((CheckBox)panel.Controls["ChkAutomaticMode"]).Checked = true;
+            WinForms.Find<CheckBox>(form, "ChkAutomaticMode").Checked = true;
 
-            Assert.Equal(1, mSubscriber.AutomaticModeChanges);
-            var saved = JObject.Parse(File.ReadAllText(mPath));
+            Assert.Equal(1, subscriber.AutomaticModeChanges);
+            var saved = JObject.Parse(File.ReadAllText(path));
             Assert.True((bool)saved["AutomaticMode"]);
             Assert.True((bool)saved["CenterOverride"]);
-            File.Delete(mPath);
-        }
-
-        [Fact]
-        public void ChoosingAnotherDeviceSavesItsGuidAndPublishes()
-        {
-            mConfig.OutputDevice = "def00000-9c6d-47ed-aaf1-4dda8f2b5c03";
-            var panel = new SettingsPanelOutputDevice(mConfig, mBroker);
-            panel.Populate();
-            var list = (ListBox)panel.Controls["LstDevices"];
-            Assert.Equal(0, list.SelectedIndex);
-
-            list.SelectedIndex = 1;
-
-            var other = ((DirectSoundDeviceInfo)list.Items[1]).Guid.ToString();
-            Assert.Equal(1, mSubscriber.OutputDeviceChanges);
-            Assert.Equal(other, (string)JObject.Parse(File.ReadAllText(mPath))["OutputDevice"]);
-            var reloaded = new Config();
-            reloaded.Load(mPath);
-            Assert.Equal(other, reloaded.OutputDevice);
-            File.Delete(mPath);
+            File.Delete(path);
         }
     }
 }

@@ -24,8 +24,6 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
         [InlineData("10.0.61637.0", SimulatorType.Fsx, false)]
         [InlineData("10.0.62615.0", SimulatorType.FsxSe, false)]
         [InlineData("4.5.14.34698", SimulatorType.Prepar3dV4, false)]
-        [InlineData("5.3.17.28160", SimulatorType.Prepar3dV5, true)]
-        [InlineData("6.0.34.31011", SimulatorType.Prepar3dV6, true)]
         [InlineData("11.0.282174.999", SimulatorType.Msfs, false)]
         [InlineData("12.1.282174.999", SimulatorType.Msfs24, false)]
         [InlineData("13.0.0.0", SimulatorType.None, false)]

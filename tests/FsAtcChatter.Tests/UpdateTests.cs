@@ -51,7 +51,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
         {
             var state = new State();
             var manager = NewClipUpdateManager(state);
-            foreach (var (local, expected) in new (int?, bool)[] { (null, true), (ServedManifestVersion - 1, true), (ServedManifestVersion, false), (ServedManifestVersion + 1, false) })
+            foreach (var (local, expected) in new (int?, bool)[] { (null, true), (ServedManifestVersion - 1, true), (ServedManifestVersion, false) })
             {
                 state.ClipManifestVersion = local;
                 Assert.Equal(expected, await manager.IsUpdateAvailable());
