@@ -1,9 +1,7 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using System.Windows.Forms;
 using Appccelerate.EventBroker;
 using BelnoBex.FlightSimulation.FsAtcChatter.Session;
 using BelnoBex.FlightSimulation.FsAtcChatter.Simulator;
@@ -77,13 +75,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
 
         private static void Pump(Func<bool> done)
         {
-            var watch = Stopwatch.StartNew();
-            while (!done())
-            {
-                Assert.True(watch.ElapsedMilliseconds < 5000, "timed out");
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
+            Assert.True(WinForms.Pump(5000, done), "timed out");
         }
 
         [Fact]

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
-using System.Windows.Forms;
 using Appccelerate.EventBroker;
 using Appccelerate.EventBroker.Events;
 using Appccelerate.EventBroker.Handlers;
@@ -100,12 +98,8 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
             var listener = new Listener();
             kernel.Get<IEventBroker>().Register(listener);
 
-            // With no context the form's awaits go on on the thread pool (Mono posts every Windows
-            // Forms context to the thread that made the first one).
-            SynchronizationContext.SetSynchronizationContext(null);
-            WindowsFormsSynchronizationContext.AutoInstall = false;
-            var form = kernel.Get<IFormFactory>().CreateClipLibraryUpdateForm();
-            WindowsFormsSynchronizationContext.AutoInstall = true;
+            // With no context the form's awaits go on on the thread pool.
+            var form = WinForms.WithoutContext(() => kernel.Get<IFormFactory>().CreateClipLibraryUpdateForm());
             form.Show();
             repository.LoadClips().Wait();
             // MainForm opens the form only after IsUpdateAvailable found a newer manifest.
