@@ -85,9 +85,10 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
                     return;
                 }
 
-                // The previous output device is disposed before a new one is created for this
-                // clip.
+                // The previous output device and clip reader are disposed before new ones are
+                // created for this clip.
                 mDirectSoundOut?.Dispose();
+                mWaveChannel?.Dispose();
                 mMp3FileReader = new Mp3FileReader(path);
                 // PadWithZeroes is false so the stream ends at the end of the file, which lets the
                 // device raise PlaybackStopped instead of playing silence for ever.

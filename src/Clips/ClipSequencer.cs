@@ -37,7 +37,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
 
         private int mNextDelay = 0;
         private bool mStartOfNewSequence = true;
-        private readonly CancellationTokenSource mCancellationTokenSource = new();
+        private CancellationTokenSource mCancellationTokenSource = new();
 
         private RadioStackState mCurrentRadioStackState;
 
@@ -100,12 +100,12 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
             Log.Debug("Randomizing cursors and starting new sequence at session start");
             RandomizeCursors();
             StartNewSequence();
+            // A session that ended cancelled the token source, so each session gets a new one.
+            mCancellationTokenSource = new();
 
             try
             {
-                // BeginSequencing runs until the session token is cancelled. Because that token
-                // source is never replaced, a later SessionStarted after SessionEnded cancels
-                // straight away.
+                // BeginSequencing runs until the session token is cancelled.
                 await BeginSequencing();
             }
             catch (OperationCanceledException)
@@ -469,6 +469,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
                         catch (Exception x)
                         {
                             Log.Error(x, "Error playing clip");
+                            await Task.Delay(1000, mCancellationTokenSource.Token);
                         }
                     }
                     else

@@ -125,8 +125,9 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Joysticks
 
         /// <summary>
         /// Runs on every tick and brings the devices in line with the config. It drops devices
-        /// whose assignment is gone and acquires missing ones. A device that is detached or fails
-        /// to acquire is retried on the next tick.
+        /// whose assignment is gone, replaces those whose assignment moved to another joystick
+        /// and acquires missing ones. A device that is detached or fails to acquire is retried on
+        /// the next tick.
         /// </summary>
         private void CheckForDevices()
         {
@@ -146,8 +147,14 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Joysticks
                     DisposeDevice(action);
                     mDevices.Remove(action);
                 }
-                else if (!mDevices.ContainsKey(action) && assignment != null)
+                else if (assignment != null && (!mDevices.ContainsKey(action) || mDevices[action].Information.InstanceGuid != new Guid(assignment.JoystickButton.Guid)))
                 {
+                    // An action moved to another joystick lets go of the old device first.
+                    if (mDevices.ContainsKey(action))
+                    {
+                        DisposeDevice(action);
+                        mDevices.Remove(action);
+                    }
                     AcquireDevice(assignment);
                 }
             }
@@ -190,11 +197,12 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Joysticks
         {
             try
             {
-                // Errors are swallowed. Callers remove or clear the entry whatever happens here.
+                // Errors are swallowed, and Dispose still runs. Callers remove or clear the entry
+                // whatever happens here.
                 mDevices[action].Unacquire();
-                mDevices[action].Dispose();
             }
             catch { }
+            mDevices[action].Dispose();
         }
 
         private void CheckButtons()
@@ -202,7 +210,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Joysticks
             // Transitions are dispatched after the loop, so no event handler runs while mDevices
             // is being enumerated.
             List<AssignableAction> transitioned = new List<AssignableAction>();
-            foreach (AssignableAction action in mDevices.Keys)
+            foreach (AssignableAction action in mDevices.Keys.ToList())
             {
                 if (mCurrentlyAssigningAction == action) { continue; }
                 var assignment = mConfig.JoystickAssignments.FirstOrDefault((x) => x.Action == action);
@@ -232,8 +240,10 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Joysticks
                 }
                 catch (SharpDXException e)
                 {
-                    // The device is kept, so its state is read again on the next tick.
+                    // A lost device is dropped, so CheckForDevices acquires it again once it is back.
                     Log.Error(e, "Failed to get current joystick state");
+                    DisposeDevice(action);
+                    mDevices.Remove(action);
                     continue;
                 }
             }

@@ -62,7 +62,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Updates
 		#region Public methods
 		public async System.Threading.Tasks.Task DoVersionCheck()
 		{
-			var client = new ImpatientWebClient
+			using var client = new ImpatientWebClient
 			{
 				CachePolicy = new RequestCachePolicy(RequestCacheLevel.NoCacheNoStore)
 			};

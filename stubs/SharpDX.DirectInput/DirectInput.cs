@@ -83,6 +83,8 @@ namespace SharpDX.DirectInput
             mGuid = deviceGuid;
         }
 
+        public DeviceInstance Information => new DeviceInstance { InstanceGuid = mGuid };
+
         public void Acquire()
         {
             GetAttachedDevice();
@@ -114,9 +116,18 @@ namespace SharpDX.DirectInput
             mAcquired = false;
         }
 
+        /// <summary>
+        /// As with DirectInput, a device that is lost is no longer acquired, even once it is back.
+        /// </summary>
         private DeviceInstance GetAttachedDevice()
         {
-            return mDirectInput.FindDevice(mGuid) ?? throw Error(0x8007001E, "DIERR_INPUTLOST", "InputLost", "is not attached");
+            DeviceInstance device = mDirectInput.FindDevice(mGuid);
+            if (device == null)
+            {
+                mAcquired = false;
+                throw Error(0x8007001E, "DIERR_INPUTLOST", "InputLost", "is not attached");
+            }
+            return device;
         }
 
         /// <summary>

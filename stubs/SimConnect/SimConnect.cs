@@ -4,7 +4,8 @@
 // major.minor.buildMajor.buildMinor, Paused, and simulation variables by their SimConnect names; missing
 // values read as 0). The file is polled on a background thread and the user message is posted to the
 // window whenever there is something to deliver; ReceiveMessage then raises the callbacks. Removing the
-// file is the simulator quitting. Tuning events write the new COM frequency back into the file.
+// file is the simulator quitting; a Crashed=1 line is it crashing, with no quit message, so ReceiveMessage
+// throws COMException. Tuning events write the new COM frequency back into the file.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -18,7 +19,7 @@ using Timer = System.Threading.Timer;
 
 namespace Microsoft.FlightSimulator.SimConnect
 {
-    public class SimConnect
+    public class SimConnect : IDisposable
     {
         public const uint SIMCONNECT_UNUSED = uint.MaxValue;
         public const uint SIMCONNECT_OBJECT_ID_USER = 0;
@@ -188,6 +189,11 @@ namespace Microsoft.FlightSimulator.SimConnect
                 values[line.Substring(0, index).Trim()] = line.Substring(index + 1).Trim();
             }
 
+            if (Number(values, "Crashed") != 0)
+            {
+                throw new COMException("The simulator has stopped responding", unchecked((int) 0x80004005));
+            }
+
             if (!mOpened)
             {
                 mOpened = true;
@@ -234,6 +240,11 @@ namespace Microsoft.FlightSimulator.SimConnect
                 OnRecvEvent?.Invoke(this, new SIMCONNECT_RECV_EVENT { uEventID = mPauseEventId.Value, dwData = paused ? 1u : 0u });
             }
             mPaused = paused;
+        }
+
+        public void Dispose()
+        {
+            mTimer?.Dispose();
         }
 
         private Definition GetDefinition(Enum defineId)

@@ -14,6 +14,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
     public class JoystickMonitorTests : IDisposable
     {
         private const string GUID = "11111111-2222-3333-4444-555555555555";
+        private const string OTHER_GUID = "66666666-2222-3333-4444-555555555555";
         private readonly string mFile = Path.GetTempFileName();
         private readonly EventBroker mBroker = new EventBroker();
         private readonly Config mConfig = new Config { JoystickAssignments = new List<JoystickAssignment>() };
@@ -57,9 +58,9 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
             File.Delete(mFile);
         }
 
-        private void Assign(AssignableAction action, int button)
+        private void Assign(AssignableAction action, int button, string guid = GUID)
         {
-            mConfig.JoystickAssignments.Add(new JoystickAssignment { Action = action, JoystickButton = new JoystickButton { Guid = GUID, Name = "Stick", Button = button } });
+            mConfig.JoystickAssignments.Add(new JoystickAssignment { Action = action, JoystickButton = new JoystickButton { Guid = guid, Name = "Stick", Button = button } });
         }
 
         /// <summary>Writes the held buttons to the stand-in's file and lets the timer poll (every 40 ms) a few times.</summary>
@@ -80,6 +81,13 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
             Assert.False(mState.PlayChatter);
             Hold(3);
             Assert.True(mState.PlayChatter);
+
+            // Unplugged and plugged back in, the joystick works again.
+            File.WriteAllText(mFile, "");
+            WinForms.Pump(150);
+            Hold();
+            Hold(3);
+            Assert.False(mState.PlayChatter);
         }
 
         [Fact]
@@ -110,6 +118,14 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
             Assert.True(mState.PlayChatter);
             Hold(3);
             Assert.False(mState.PlayChatter);
+
+            // Moved to a button on another joystick, the action follows it there.
+            Hold();
+            mConfig.JoystickAssignments.RemoveAll((x) => x.Action == AssignableAction.TogglePlayback);
+            Assign(AssignableAction.TogglePlayback, 1, OTHER_GUID);
+            File.WriteAllText(mFile, $"{GUID}|Stick|\n{OTHER_GUID}|Other|1");
+            WinForms.Pump(150);
+            Assert.True(mState.PlayChatter);
         }
     }
 }

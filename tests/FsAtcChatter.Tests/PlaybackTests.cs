@@ -121,6 +121,14 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
             Assert.InRange(player.Played[0].Delay, 1, 2);
             Assert.All(player.Played.Skip(1).Take(3), x => Assert.InRange(x.Delay, 5, 19));
             Assert.InRange(player.Played[4].Delay, 1, 2);
+
+            // A later session plays again, and after a clip that fails the loop waits a second.
+            int played = player.Played.Count;
+            player.AfterPlay = _ => throw new FileNotFoundException();
+            publisher.StartSession();
+            await Task.Delay(1500);
+            publisher.EndSession();
+            Assert.InRange(player.Played.Count - played, 1, 3);
         }
 
         [Fact]
@@ -138,6 +146,10 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
             await player.Play(clip, 0, CancellationToken.None);
 
             Assert.Equal(new[] { "started EU-CTR-001.mp3 True", "stopped  False" }, seen);
+
+            // The next clip lets go of the file before.
+            await player.Play(clip.Replace("001", "002"), 0, CancellationToken.None);
+            File.Open(clip, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
         }
     }
 }

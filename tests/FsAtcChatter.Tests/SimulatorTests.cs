@@ -35,15 +35,16 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
 
         /// <summary>
         /// 118.285 survives tuning in Hz; the BCD event drops the last kHz digit, so the stand-in
-        /// simulator reads back 118.280, while the 25 kHz channel 118.275 comes back whole.
+        /// simulator reads back 118.280, while the 25 kHz channel 118.275 comes back whole. The
+        /// simulator then quits, or crashes without a quit message.
         /// </summary>
         [Theory]
-        [InlineData("11.0.282174.999", 1, 118285u, 118285u)]
-        [InlineData("12.1.282174.999", 2, 118285u, 118285u)]
-        [InlineData("5.3.17.28160", 2, 118285u, 118285u)]
-        [InlineData("4.5.14.34698", 1, 118275u, 118275u)]
-        [InlineData("10.0.61637.0", 2, 118285u, 118280u)]
-        public void SetComFrequencyTunesInTheSimulatorsUnit(string version, byte radio, uint frequency, uint expected)
+        [InlineData("11.0.282174.999", 1, 118285u, 118285u, false)]
+        [InlineData("12.1.282174.999", 2, 118285u, 118285u, true)]
+        [InlineData("5.3.17.28160", 2, 118285u, 118285u, false)]
+        [InlineData("4.5.14.34698", 1, 118275u, 118275u, false)]
+        [InlineData("10.0.61637.0", 2, 118285u, 118280u, false)]
+        public void SetComFrequencyTunesInTheSimulatorsUnit(string version, byte radio, uint frequency, uint expected, bool crash)
         {
             var file = Path.GetTempFileName();
             File.WriteAllText(file, $"ApplicationVersion={version}\nCOM ACTIVE FREQUENCY:1=121900\nCOM ACTIVE FREQUENCY:2=121900\n");
@@ -62,8 +63,15 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
                 var tuned = File.ReadAllLines(file).Single(l => l.StartsWith($"COM ACTIVE FREQUENCY:{radio}="));
                 Assert.Equal($"COM ACTIVE FREQUENCY:{radio}={expected}", tuned);
 
-                // Removing the file is the simulator quitting; the adapter drops the connection.
-                File.Delete(file);
+                // Removing the file is the simulator quitting; either way the adapter drops the connection.
+                if (crash)
+                {
+                    File.AppendAllText(file, "Crashed=1\n");
+                }
+                else
+                {
+                    File.Delete(file);
+                }
                 Pump(() => !adapter.IsConnected);
             }
             finally

@@ -170,12 +170,13 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Simulator.SimConnect
                 }
                 catch (System.IO.FileNotFoundException)
                 {
-                    // Disconnected without our knowledge.
-                    // Need to prevent this from throwing an unhandled exception during testing (happens when MSFS restarts).
+                    // Disconnected without our knowledge, so it is handled as a quit (happens when MSFS restarts).
+                    SimConnect_OnRecvQuit(mSimConnect, null);
                 }
                 catch (COMException)
                 {
-                    // This will happen if MSFS restarts or is otherwise disconnected.
+                    // This will happen if MSFS restarts or is otherwise disconnected; handled as a quit.
+                    SimConnect_OnRecvQuit(mSimConnect, null);
                 }
             }
             else
@@ -409,8 +410,9 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Simulator.SimConnect
             LocationChanged(this, System.EventArgs.Empty);
 
             UpdateConnectionState(ConnectionState.Disconnected);
-            // Dropping the instance makes SetComFrequency a no-op. Because the state is now
-            // Disconnected, the next timer tick tries to connect again.
+            // Releasing and dropping the instance makes SetComFrequency a no-op. Because the state
+            // is now Disconnected, the next timer tick tries to connect again.
+            mSimConnect?.Dispose();
             mSimConnect = null;                                                     // DISCONNECT
 
             Log.Information("Disconnected from simulator");
@@ -557,7 +559,8 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Simulator.SimConnect
             }
             catch (COMException)
             {
-                // NOP: thrown if Prepar3D closes while application is running
+                // Thrown if Prepar3D closes while application is running; handled as a quit
+                SimConnect_OnRecvQuit(mSimConnect, null);
             }
         }
 
