@@ -177,7 +177,7 @@ namespace Microsoft.FlightSimulator.SimConnect
             if (text == null)
             {
                 mQuit = true;
-                mTimer?.Dispose();
+                Dispose();
                 OnRecvQuit?.Invoke(this, new SIMCONNECT_RECV());
                 return;
             }
