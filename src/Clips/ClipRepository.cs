@@ -62,7 +62,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
             return Path.Combine(mState.StartupPath, REGIONS_FOLDER, @"ClipTags.csv");
         }
 
-        public List<string> GetCounties()
+        public List<string> GetCountries()
         {
             var output = new List<string>();
             foreach (var key in CountryClips.Keys)
@@ -75,9 +75,8 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
 
         public async Task LoadClips()
         {
-            string[] tags;
-            tags = File.ReadAllLines(GetClipTagPath());
-            var FileToCountry = new Dictionary<string, string>();
+            string[] tags = File.ReadAllLines(GetClipTagPath());
+            var fileToCountry = new Dictionary<string, string>();
             // The first line is a header. Each row needs at least a path relative to the Regions
             // folder and a country. If a file appears more than once, the last row wins.
             foreach (var tag in tags.Skip(1))
@@ -87,9 +86,9 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
                 {
                     // The key is built the same way as the enumerated paths so that the lookup
                     // below matches exact strings, including case.
-                    var Filename = Path.Combine(mState.StartupPath, REGIONS_FOLDER, tokens[0]);
-                    var Country = tokens[1];
-                    FileToCountry[Filename] = Country;
+                    var fileName = Path.Combine(mState.StartupPath, REGIONS_FOLDER, tokens[0]);
+                    var country = tokens[1];
+                    fileToCountry[fileName] = country;
                 }
             }
 
@@ -146,9 +145,9 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
                     foreach (var clip in Clips[region][controllerType])
                     {
                         // A clip with no row in the tag table is left out of every country.
-                        if (FileToCountry.ContainsKey(clip))
+                        if (fileToCountry.ContainsKey(clip))
                         {
-                            var country = FileToCountry[clip];
+                            var country = fileToCountry[clip];
                             if (!CountryClips.ContainsKey(country))
                             {
                                 CountryClips[country] = new Dictionary<ControllerType, List<string>>();
@@ -207,17 +206,17 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
         public Dictionary<ControllerType, int> GetClipCountsByControllerType(List<string> countries)
         {
             var output = new Dictionary<ControllerType, int>();
-            foreach (ControllerType tower in Enum.GetValues(typeof(ControllerType)))
+            foreach (ControllerType controllerType in Enum.GetValues(typeof(ControllerType)))
             {
-                if (tower == ControllerType.None)
+                if (controllerType == ControllerType.None)
                 {
                     continue;
                 }
 
-                output[tower] = 0;
+                output[controllerType] = 0;
                 foreach (var country in countries)
                 {
-                    output[tower] += CountryClips.ContainsKey(country) && CountryClips[country].ContainsKey(tower) ? CountryClips[country][tower].Count : 0;
+                    output[controllerType] += CountryClips.ContainsKey(country) && CountryClips[country].ContainsKey(controllerType) ? CountryClips[country][controllerType].Count : 0;
                 }
             }
             return output;
@@ -229,21 +228,21 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
         public Dictionary<ControllerType, int> GetClipCountsByControllerType(Regions regions)
         {
             var output = new Dictionary<ControllerType, int>();
-            foreach (ControllerType tower in Enum.GetValues(typeof(ControllerType)))
+            foreach (ControllerType controllerType in Enum.GetValues(typeof(ControllerType)))
             {
-                if (tower == ControllerType.None)
+                if (controllerType == ControllerType.None)
                 {
                     continue;
                 }
 
-                output[tower] = 0;
+                output[controllerType] = 0;
                 foreach (Regions region in Enum.GetValues(typeof(Regions)))
                 {
                     if (region == Regions.None || !regions.IsSet(region))
                     {
                         continue;
                     }
-                    output[tower] += Clips.ContainsKey(region) && Clips[region].ContainsKey(tower) ? Clips[region][tower].Count : 0;
+                    output[controllerType] += Clips.ContainsKey(region) && Clips[region].ContainsKey(controllerType) ? Clips[region][controllerType].Count : 0;
                 }
             }
             return output;

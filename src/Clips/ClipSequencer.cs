@@ -512,7 +512,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
             // Look for the country of the nearest facility in the clip library
             if (nearestFacility.Country.Length > 0)
             {
-                var countries = mClipRepository.GetCounties();
+                var countries = mClipRepository.GetCountries();
 
                 foreach (string country in countries)
                 {

@@ -13,7 +13,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
 
         Dictionary<Regions, int> GetClipCountsByRegion();
         Dictionary<string, int> GetClipCountsByCountry();
-        List<string> GetCounties();
+        List<string> GetCountries();
 
         Dictionary<ControllerType, int> GetClipCountsByControllerType(Regions regions);
         Dictionary<ControllerType, int> GetClipCountsByControllerType(List<string> countries);
@@ -21,7 +21,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
         List<string> GetClips(Regions regions, ControllerType controllerType);
         List<string> GetClips(List<string> countries, ControllerType controllerType);
 
-        void MoveClipIntoLibrary(Regions region, ControllerType controllerType, string fileName);
+        void MoveClipIntoLibrary(Regions region, ControllerType controllerType, string tempFilePath);
 
         void DeleteClip(Regions region, ControllerType controllerType, string fileName);
 

@@ -28,7 +28,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
             Assert.Equal(30, byRegion[Regions.UnitedStates]);
             Assert.Equal(30, byRegion[Regions.Europe]);
             Assert.Equal(0, byRegion[Regions.Asia]);
-            Assert.Equal(new[] { "Germany", "United Kingdom", "United States" }, clips.GetCounties());
+            Assert.Equal(new[] { "Germany", "United Kingdom", "United States" }, clips.GetCountries());
             Assert.All(clips.GetClipCountsByControllerType(Regions.Europe), x => Assert.Equal(3, x.Value));
             var burlington = facilities.GetFacilitiesWithinRange(new WorldPoint(44.4719, -73.1533), 100);
             Assert.Contains(burlington, f => f.Id == "KBTV" && f.Type == FacilityType.Twr && f.Frequency == 118300 && f.Country == "United States");
@@ -57,7 +57,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
             await repository.LoadClips();
 
             Assert.Equal(2, repository.GetClips(Regions.Europe, ControllerType.DepartureTower).Count);
-            Assert.Equal(new[] { "Germany" }, repository.GetCounties());
+            Assert.Equal(new[] { "Germany" }, repository.GetCountries());
             Assert.Equal(Path.Combine(folder, "a.mp3"), repository.GetClips(new List<string> { "Germany" }, ControllerType.DepartureTower).Single());
             Assert.Equal(new[] { "Germany" }, state.SelectedCountries);
             Directory.Delete(root, true);

@@ -119,7 +119,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
             var saved = new State();
             saved.Load(Path.Combine(app, "State.json"));
             Assert.Equal(ServedManifestVersion, saved.ClipManifestVersion);
-            Assert.Equal(new[] { "Germany", "Japan" }, repository.GetCounties());
+            Assert.Equal(new[] { "Germany", "Japan" }, repository.GetCountries());
             Assert.Equal(new[] { "updated" }, listener.Heard);
             Directory.Delete(app, true);
         }

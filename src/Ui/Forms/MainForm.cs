@@ -524,7 +524,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
 
             // The country list is rebuilt each time the library loads, so boxes reflect the
             // current clip set; a stored country missing from the library gets no box.
-            foreach (var country in this.mClipRepository.GetCounties())
+            foreach (var country in this.mClipRepository.GetCountries())
             {
                 var selected = false;
                 foreach (var value in this.mState.SelectedCountries)
