@@ -240,7 +240,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
 
                 // This flag is also checked in CanPlayClips, so while SayIntentions asks for a
                 // pause the loop only polls.
-                mState.atcRadioBusy = mSayIntentions.pause();
+                mState.atcRadioBusy = mSayIntentions.IsRadioBusy();
 
                 CheckCurrentControllerType();
             }
@@ -551,7 +551,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
             // automatic logic below
             if (mConfig.UseSayIntentions == true)
             {
-                controllerType = mSayIntentions.getController(mState.UseCom1 ? 0 : 1);
+                controllerType = mSayIntentions.GetController(mState.UseCom1 ? 0 : 1);
                 facility = mNearestFacilitiesManager.GetNearestMatchingFacility(mState.ActiveFrequency);
             }
             else if (mConfig.CenterOverride && mState.ActiveFrequency == 123275)
@@ -598,7 +598,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
         private bool CanPlayClips => mState.PlayChatter && mState.SelectedControllerType != ControllerType.None &&
                 mSelectedClips.Count > 0 && mCursors[mState.SelectedControllerType] >= 0 &&
                 (!mSimAdapter.IsConnected || !mConfig.AutomaticMode || !mConfig.RequireRadioPower || mState.ActiveRadioHasPower) &&
-                (!mConfig.UseSayIntentions || !mSayIntentions.pause()) &&
+                (!mConfig.UseSayIntentions || !mSayIntentions.IsRadioBusy()) &&
                 !mState.SimulatorIsPaused;
 
         private void RebuildClipList()

@@ -29,7 +29,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Simulator
         /// <summary>
         /// The SayIntentions radio is busy while the pilot or its ATC is talking.
         /// </summary>
-        internal bool pause()
+        internal bool IsRadioBusy()
         {
             return RadioPtt != 0 || Com1Receiving != 0 || Com2Receiving != 0;
         }
@@ -37,7 +37,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Simulator
         /// <summary>
         /// radio is 0 for COM1 and 1 for COM2.
         /// </summary>
-        internal ControllerType getController(int radio)
+        internal ControllerType GetController(int radio)
         {
             bool destination = FlightPhase >= FIRST_DESTINATION_PHASE;
             switch ((int)(radio == 0 ? Com1Position : Com2Position))

@@ -90,21 +90,21 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Tests
         public void SayIntentionsDataChoosesTheControllerAndPauses()
         {
             var data = new SayIntentionsData { Com1Position = 3, Com2Position = 2, FlightPhase = 3 };
-            Assert.False(data.pause());
-            Assert.Equal(ControllerType.DepartureTower, data.getController(0));
-            Assert.Equal(ControllerType.DepartureGround, data.getController(1));
+            Assert.False(data.IsRadioBusy());
+            Assert.Equal(ControllerType.DepartureTower, data.GetController(0));
+            Assert.Equal(ControllerType.DepartureGround, data.GetController(1));
 
             data.FlightPhase = 4;
-            Assert.Equal(ControllerType.DestinationTower, data.getController(0));
-            Assert.Equal(ControllerType.DestinationGround, data.getController(1));
+            Assert.Equal(ControllerType.DestinationTower, data.GetController(0));
+            Assert.Equal(ControllerType.DestinationGround, data.GetController(1));
             data.Com1Position = 7;
-            Assert.Equal(ControllerType.DestinationUnicom, data.getController(0));
+            Assert.Equal(ControllerType.DestinationUnicom, data.GetController(0));
             data.Com1Position = 0;
-            Assert.Equal(ControllerType.None, data.getController(0));
+            Assert.Equal(ControllerType.None, data.GetController(0));
 
-            Assert.True(new SayIntentionsData { RadioPtt = 1 }.pause());
-            Assert.True(new SayIntentionsData { Com1Receiving = 1 }.pause());
-            Assert.True(new SayIntentionsData { Com2Receiving = 1 }.pause());
+            Assert.True(new SayIntentionsData { RadioPtt = 1 }.IsRadioBusy());
+            Assert.True(new SayIntentionsData { Com1Receiving = 1 }.IsRadioBusy());
+            Assert.True(new SayIntentionsData { Com2Receiving = 1 }.IsRadioBusy());
         }
     }
 }
