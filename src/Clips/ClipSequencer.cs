@@ -554,7 +554,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
                 controllerType = mSayIntentions.GetController(mState.UseCom1 ? 0 : 1);
                 facility = mNearestFacilitiesManager.GetNearestMatchingFacility(mState.ActiveFrequency);
             }
-            else if (mConfig.CenterOverride && mState.ActiveFrequency == 123275)
+            else if (mConfig.CenterOverride && mState.ActiveFrequency == Config.CENTER_OVERRIDE_FREQUENCY)
             {
                 facility = null;
                 controllerType = ControllerType.Center;

@@ -42,7 +42,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Facilities
 		private string mLoadedNavDataFile = string.Empty;
 
 		[Obfuscation(Feature = "renaming", Exclude = true)]
-		[EventPublication("FacilityDataLoaded")]
+		[EventPublication(EventTopics.FacilityDataLoaded)]
 		public event EventHandler FacilityDataLoaded;
 
 		public FacilityRepository(IState state, IConfig config, IEventBroker eventBroker)
@@ -53,7 +53,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Facilities
 			eventBroker.Register(this);
 		}
 
-		[EventSubscription("ActiveSimulatorTypeChanged", typeof(OnUserInterfaceAsync))]
+		[EventSubscription(EventTopics.SimulatorConnected, typeof(OnUserInterfaceAsync))]
 		public async void OnSimulatorConnected(object sender, EventArgs<SimulatorType> e)
 		{
 			// Only a real change of simulator triggers a reload; repeated notices for the same
@@ -74,7 +74,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Facilities
 			}
 		}
 
-		[EventSubscription("UseLittleNavMapStateChanged", typeof(OnUserInterfaceAsync))]
+		[EventSubscription(EventTopics.UseLittleNavMapStateChanged, typeof(OnUserInterfaceAsync))]
 		public async void OnLittleNavmapChanged(object sender, EventArgs e)
 		{
 			await LoadFacilities();

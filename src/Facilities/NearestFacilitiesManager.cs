@@ -28,7 +28,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Facilities
 
 		#region Events
 		[Obfuscation(Feature = "renaming", Exclude = true)]
-		[EventPublication("NearestFacilitiesListUpdated")]
+		[EventPublication(EventTopics.NearestFacilitiesListUpdated)]
 		public event EventHandler NearestFacilitiesListUpdated;
 		#endregion
 
@@ -50,13 +50,13 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Facilities
 		#endregion
 
 		#region Event handlers
-		[EventSubscription("LocationChanged", typeof(OnUserInterfaceAsync))]
+		[EventSubscription(EventTopics.LocationChanged, typeof(OnUserInterfaceAsync))]
 		public void OnLocationChanged(object sender, EventArgs e)
 		{
 			UpdateList();
 		}
 
-		[EventSubscription("FacilityDataLoaded", typeof(OnUserInterfaceAsync))]
+		[EventSubscription(EventTopics.FacilityDataLoaded, typeof(OnUserInterfaceAsync))]
 		public void OnFacilityDataLoaded(object sender, EventArgs e)
 		{
 			UpdateList();

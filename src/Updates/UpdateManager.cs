@@ -9,6 +9,7 @@ using Newtonsoft.Json;
 
 using Serilog;
 
+using BelnoBex.FlightSimulation.FsAtcChatter.Common;
 using BelnoBex.FlightSimulation.FsAtcChatter.Configuration;
 
 
@@ -43,7 +44,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Updates
 
 		#region Events
 		[Obfuscation(Feature = "renaming", Exclude = true)]
-		[EventPublication("NewerVersionDetected")]
+		[EventPublication(EventTopics.NewVersionDetected)]
 		public event EventHandler<EventArgs<VersionInfo>> NewVersionDetected;
 		#endregion
 

@@ -23,7 +23,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Simulator.MockSim
             eventBroker.Register(this);
         }
 
-        [EventSubscription("SessionStarted", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.SessionStarted, typeof(OnUserInterfaceAsync))]
         public void OnSessionStarted(Object sender, EventArgs e)
         {
             Show();
@@ -127,23 +127,23 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Simulator.MockSim
         }
 
         [Obfuscation(Exclude = true, Feature = "renaming")]
-        [EventPublication("SimulatorConnectionStateChanged")]
+        [EventPublication(EventTopics.SimulatorConnectionStateChanged)]
         public event EventHandler<EventArgs<ConnectionState>> SimulatorConnectionStateChanged;
 
         [Obfuscation(Exclude = true, Feature = "renaming")]
-        [EventPublication("ActiveSimulatorTypeChanged")]
+        [EventPublication(EventTopics.SimulatorConnected)]
         public event EventHandler<EventArgs<SimulatorType>> SimulatorConnected;
 
         [Obfuscation(Exclude = true, Feature = "renaming")]
-        [EventPublication("LocationChanged")]
+        [EventPublication(EventTopics.LocationChanged)]
         public event EventHandler LocationChanged;
 
         [Obfuscation(Exclude = true, Feature = "renaming")]
-        [EventPublication("RadioStackStateChanged")]
+        [EventPublication(EventTopics.RadioStackStateChanged)]
         public event EventHandler<EventArgs<RadioStackState>> RadioStackStateChanged;
 
         [Obfuscation(Exclude = true, Feature = "renaming")]
-        [EventPublication("SimulatorIsPausedChanged")]
+        [EventPublication(EventTopics.SimulatorIsPausedChanged)]
         public event EventHandler SimulatorIsPausedChanged;
 
         void RdoConnectionStatusDisconnected_CheckedChanged(Object sender, EventArgs e)

@@ -23,7 +23,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Simulator.SimConnect
         /// <summary>
         /// Reconnect attempts are made every 5000 ms.
         /// </summary>
-        private const int RECONNECT_INTERVAL = 500 * 10;
+        private const int RECONNECT_INTERVAL = 5000;
 
         private Microsoft.FlightSimulator.SimConnect.SimConnect mSimConnect;
         private readonly Timer mReconnectTimer;
@@ -33,27 +33,27 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Simulator.SimConnect
         private readonly IEventBroker mEventBroker;
 
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        [EventPublication("SimulatorConnectionStateChanged")]
+        [EventPublication(EventTopics.SimulatorConnectionStateChanged)]
         public event EventHandler<EventArgs<ConnectionState>> SimulatorConnectionStateChanged;
 
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        [EventPublication("ActiveSimulatorTypeChanged")]
+        [EventPublication(EventTopics.SimulatorConnected)]
         public event EventHandler<EventArgs<SimulatorType>> SimulatorConnected;
 
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        [EventPublication("LocationChanged")]
+        [EventPublication(EventTopics.LocationChanged)]
         public event EventHandler LocationChanged;
 
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        [EventPublication("RadioStackStateChanged")]
+        [EventPublication(EventTopics.RadioStackStateChanged)]
         public event EventHandler<EventArgs<RadioStackState>> RadioStackStateChanged;
 
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        [EventPublication("SayIntentionsStateChanged")]
+        [EventPublication(EventTopics.SayIntentionsStateChanged)]
         public event EventHandler<EventArgs<SayIntentionsData>> SayIntentionsStateChanged;
 
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        [EventPublication("SimulatorIsPausedChanged")]
+        [EventPublication(EventTopics.SimulatorIsPausedChanged)]
         public event EventHandler SimulatorIsPausedChanged;
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Simulator.SimConnect
             mEventBroker.Register(this);
         }
 
-        [EventSubscription("SessionStarted", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.SessionStarted, typeof(OnUserInterfaceAsync))]
         public async void OnSessionStarted(object sender, System.EventArgs e)
         {
             // The first attempt happens immediately instead of waiting one full timer interval.

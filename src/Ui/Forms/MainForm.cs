@@ -39,43 +39,43 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
         /// renaming tools run over the assembly.
         /// </summary>
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        [EventPublication("MainFormShown")]
+        [EventPublication(EventTopics.MainFormShown)]
         public event EventHandler MainFormShown;
 
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        [EventPublication("MainFormClosing")]
+        [EventPublication(EventTopics.MainFormClosing)]
         public event EventHandler MainFormClosing;
 
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        [EventPublication("VolumeChanged")]
+        [EventPublication(EventTopics.VolumeChanged)]
         public event EventHandler VolumeChanged;
 
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        [EventPublication("SelectedRegionsOrCountriesChanged")]
+        [EventPublication(EventTopics.SelectedRegionsOrCountriesChanged)]
         public event EventHandler SelectedRegionsOrCountriesChanged;
 
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        [EventPublication("SelectedControllerTypeChanged")]
+        [EventPublication(EventTopics.SelectedControllerTypeChanged)]
         public event EventHandler SelectedControllerTypeChanged;
 
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        [EventPublication("PlayChatterToggled")]
+        [EventPublication(EventTopics.PlayChatterToggled)]
         public event EventHandler PlayChatterToggled;
 
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        [EventPublication("FilterByCountryToggled")]
+        [EventPublication(EventTopics.FilterByCountryToggled)]
         public event EventHandler FilterByCountryToggled;
 
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        [EventPublication("SelectedRadioChanged")]
+        [EventPublication(EventTopics.SelectedRadioChanged)]
         public event EventHandler SelectedRadioChanged;
 
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        [EventPublication("FollowTxRadioChanged")]
+        [EventPublication(EventTopics.FollowTxRadioChanged)]
         public event EventHandler FollowTxRadioChanged;
 
         [Obfuscation(Feature = "renaming", Exclude = true)]
-        [EventPublication("StateSaveRequested")]
+        [EventPublication(EventTopics.StateSaveRequested)]
         public event EventHandler StateSaveRequested;
 
 
@@ -112,7 +112,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
         /// All subscriptions use OnUserInterfaceAsync so publishers on background threads never
         /// touch controls directly; handlers run later on the UI thread, in posting order.
         /// </summary>
-        [EventSubscription("SimulatorConnectionStateChanged", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.SimulatorConnectionStateChanged, typeof(OnUserInterfaceAsync))]
         public void OnSimulatorConnectionStateChanged(object sender, EventArgs<ConnectionState> e)
         {
             switch (e.Value)
@@ -155,7 +155,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
             this.mCurrentSimulatorConnectionState = e.Value;
         }
 
-        [EventSubscription("VolumeChanged", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.VolumeChanged, typeof(OnUserInterfaceAsync))]
         public void OnVolumeChanged(object sender, EventArgs e)
         {
             // The guard stops a feedback loop: setting the slider raises VolumeMain_VolumeChanged,
@@ -166,7 +166,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
             }
         }
 
-        [EventSubscription("ClipLibraryLoaded", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.ClipLibraryLoaded, typeof(OnUserInterfaceAsync))]
         public void OnClipLibraryLoaded(object sender, EventArgs e)
         {
             PopulateCountries();
@@ -175,13 +175,13 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
             UpdateClipCountsByControllerType();
         }
 
-        [EventSubscription("SessionStarted", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.SessionStarted, typeof(OnUserInterfaceAsync))]
         public async void OnSessionStarted(object sender, EventArgs e)
         {
             await this.CheckForClipUpdates();
         }
 
-        [EventSubscription("PlayChatterToggled", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.PlayChatterToggled, typeof(OnUserInterfaceAsync))]
         public void OnPlayChatterToggled(object sender, EventArgs e)
         {
             // Changes made through this form already updated the checkbox in ChkPlayChatter_Click,
@@ -196,7 +196,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
             this.ChkPlayChatter.Checked = this.mState.PlayChatter;
         }
 
-        [EventSubscription("FilterByCountryToggled", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.FilterByCountryToggled, typeof(OnUserInterfaceAsync))]
         public void OnFilterByCountryToggled(object sender, EventArgs e)
         {
             if (this.mState.FilterByCountry)
@@ -225,7 +225,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
             this.SelectedRegionsOrCountriesChanged.Invoke(this, EventArgs.Empty);
         }
 
-        [EventSubscription("SelectedControllerTypeChanged", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.SelectedControllerTypeChanged, typeof(OnUserInterfaceAsync))]
         public void OnSelectedControllerTypeChanged(object sender, EventArgs e)
         {
             // If this event was originated by us, then don't need to do anything else.
@@ -241,7 +241,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
             this.UpdateStatus();
         }
 
-        [EventSubscription("SelectedRadioChanged", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.SelectedRadioChanged, typeof(OnUserInterfaceAsync))]
         public void OnSelectedRadioChanged(object sender, EventArgs e)
         {
             // Clicks on this form already set both COM radio buttons, so only changes from other
@@ -255,70 +255,70 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
             this.UpdateStatus();
         }
 
-        [EventSubscription("RadioFrequencyChanged", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.RadioFrequencyChanged, typeof(OnUserInterfaceAsync))]
         public void OnRadioFrequencyChanged(object sender, EventArgs e)
         {
             this.SetActiveRadioButtonStates();
         }
 
-        [EventSubscription("AlwaysOnTopChanged", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.AlwaysOnTopChanged, typeof(OnUserInterfaceAsync))]
         public void OnAlwaysOnTopChanged(object sender, EventArgs e)
         {
             this.TopMost = this.mConfig.AlwaysOnTop;
         }
 
-        [EventSubscription("ClipPlaybackStarted", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.ClipPlaybackStarted, typeof(OnUserInterfaceAsync))]
         public void OnClipPlaybackStarted(object sender, EventArgs e)
         {
             this.UpdateCurrentClipLabel();
         }
 
-        [EventSubscription("ClipPlaybackStopped", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.ClipPlaybackStopped, typeof(OnUserInterfaceAsync))]
         public void OnClipPlaybackStopped(object sender, EventArgs e)
         {
             this.UpdateCurrentClipLabel();
         }
 
-        [EventSubscription("IsMutedChanged", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.IsMutedChanged, typeof(OnUserInterfaceAsync))]
         public void OnIsMutedChanged(object sender, EventArgs e)
         {
             this.UpdateCurrentClipLabel();
         }
 
-        [EventSubscription("AutomaticModeChanged", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.AutomaticModeChanged, typeof(OnUserInterfaceAsync))]
         public void OnAutomaticModeChanged(object sender, EventArgs e)
         {
             this.SetActiveRadioButtonStates();
             this.UpdateStatus();
         }
 
-        [EventSubscription("TunedFacilityChanged", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.TunedFacilityChanged, typeof(OnUserInterfaceAsync))]
         public void OnTunedFacilityChanged(object sender, EventArgs e)
         {
             this.UpdateStatus();
         }
 
-        [EventSubscription("RadioHasPowerChanged", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.RadioHasPowerChanged, typeof(OnUserInterfaceAsync))]
         public void OnRadioHasPowerChanged(object sender, EventArgs e)
         {
             this.SetActiveRadioButtonStates();
             this.UpdateStatus();
         }
 
-        [EventSubscription("RequireRadioPowerChanged", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.RequireRadioPowerChanged, typeof(OnUserInterfaceAsync))]
         public void OnRequireRadioPowerChanged(object sender, EventArgs e)
         {
             this.SetActiveRadioButtonStates();
             this.UpdateStatus();
         }
 
-        [EventSubscription("CenterOverrideChanged", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.CenterOverrideChanged, typeof(OnUserInterfaceAsync))]
         public void OnCenterOverrideChanged(object sender, EventArgs e)
         {
             this.UpdateStatus();
         }
 
-        [EventSubscription("NewerVersionDetected", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.NewVersionDetected, typeof(OnUserInterfaceAsync))]
         public void OnNewVersionDetected(object sender, EventArgs<VersionInfo> e)
         {
             // Choosing Yes opens the download link and closes the app so the installer can replace
@@ -332,7 +332,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
             }
         }
 
-        [EventSubscription("ToggleVisibleRequested", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.ToggleVisibleRequested, typeof(OnUserInterfaceAsync))]
         public void OnToggleVisibleRequested(object sender, EventArgs e)
         {
             // Any state other than Normal, including Minimized, is treated as hidden and restores
@@ -454,7 +454,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
         /// CountryCheckBox_CheckedChanged and overwrite SelectedCountries with the half-updated
         /// boxes.
         /// </summary>
-        [EventSubscription("AutoSelectedNewCountry", typeof(OnUserInterfaceAsync))]
+        [EventSubscription(EventTopics.AutoSelectedNewCountry, typeof(OnUserInterfaceAsync))]
         public void OnAutoSelectNewCountry()
         {
             // Detach each country checkbox's CheckedChanged handler while updating it
@@ -1005,7 +1005,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
                 this.LblStatus.Text = $"COM{(this.mState.UseCom1 ? 1 : 2)} is not powered - chatter paused";
                 this.LblStatus.ForeColor = System.Drawing.Color.Yellow;
             }
-            else if (this.mConfig.CenterOverride && (this.mState.ActiveFrequency == 123275))
+            else if (this.mConfig.CenterOverride && (this.mState.ActiveFrequency == Config.CENTER_OVERRIDE_FREQUENCY))
             {
                 this.LblStatus.Text = "OVERRIDE CENTER";
                 this.LblStatus.ForeColor = System.Drawing.Color.White;
