@@ -549,7 +549,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
             // For all the following logic, if UI is forcing Center based
             // on the user clicking at a set center frequency, skip all the
             // automatic logic below
-            if (mConfig.UseSayIntentions == true)
+            if (mConfig.UseSayIntentions)
             {
                 controllerType = mSayIntentions.GetController(mState.UseCom1 ? 0 : 1);
                 facility = mNearestFacilitiesManager.GetNearestMatchingFacility(mState.ActiveFrequency);
@@ -640,7 +640,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Clips
         private void RandomizeCursors()
         {
             Random rng = new();
-            Dictionary<ControllerType, int> clipCounts = new();
+            Dictionary<ControllerType, int> clipCounts;
 
             if (mState.FilterByCountry)
             {

@@ -480,8 +480,8 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Simulator.SimConnect
         private void ProcessLocationData(LocationData data)
         {
             // Latitude and longitude are in degrees, as requested in the definition.
-            mState.Location = new WorldPoint((double) data.Latitude,
-                                             (double) data.Longitude);
+            mState.Location = new WorldPoint(data.Latitude,
+                                             data.Longitude);
 
             LocationChanged(this, System.EventArgs.Empty);
         }
@@ -533,7 +533,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Simulator.SimConnect
                 {
                     // MSFS radio frequency in Hz
                     mSimConnect.TransmitClientEvent(Microsoft.FlightSimulator.SimConnect.SimConnect.SIMCONNECT_OBJECT_ID_USER,          // Transmit to user aircraft, regardless of the SimObject on which the event was originally requested.
-                                                    (Events) (index == 1 ? Events.COM_RADIO_SET_HZ : Events.COM2_RADIO_SET_HZ),         // Which client event to broadcast
+                                                    index == 1 ? Events.COM_RADIO_SET_HZ : Events.COM2_RADIO_SET_HZ,                    // Which client event to broadcast
                                                     frequency * 1000, // Value expected in Hz so convert kHz to Hz
                                                     GroupId.NONE,                                                                       // Notification group: only used with FLAG_GROUPID_IS_PRIORITY
                                                     SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);                                         // Highest priority as defined by Microsoft
@@ -542,7 +542,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Simulator.SimConnect
                 {
                     // P3D radio frequency in Hz
                     mSimConnect.TransmitClientEvent(Microsoft.FlightSimulator.SimConnect.SimConnect.SIMCONNECT_OBJECT_ID_USER,          // Transmit to user aircraft, regardless of the SimObject on which the event was originally requested.
-                                                    (Events) (index == 1 ? Events.COM1_RADIO_HZ_SET : Events.COM2_RADIO_HZ_SET),         // Which client event to broadcast
+                                                    index == 1 ? Events.COM1_RADIO_HZ_SET : Events.COM2_RADIO_HZ_SET,                    // Which client event to broadcast
                                                     frequency * 1000, // Value expected in Hz so convert kHz to Hz
                                                     GroupId.NONE,                                                                       // Notification group: only used with FLAG_GROUPID_IS_PRIORITY
                                                     SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);                                         // Highest priority as defined by Microsoft
@@ -551,7 +551,7 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Simulator.SimConnect
                 {
                     // FSX and P3D up to 4.X use frequency in BCD and we must strip the leading "1" from the frequency first.
                     mSimConnect.TransmitClientEvent(Microsoft.FlightSimulator.SimConnect.SimConnect.SIMCONNECT_OBJECT_ID_USER,
-                                                    (Events) (index == 1 ? Events.COM_RADIO_SET : Events.COM2_RADIO_SET),
+                                                    index == 1 ? Events.COM_RADIO_SET : Events.COM2_RADIO_SET,
                                                     GetBcd((uint) Math.Floor((frequency - 100000) / 10.0)),
                                                     GroupId.NONE,
                                                     SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);

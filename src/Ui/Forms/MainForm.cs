@@ -946,15 +946,15 @@ namespace BelnoBex.FlightSimulation.FsAtcChatter.Ui.Forms
             // and the automatic mode checks below are skipped.
             if (this.mConfig.UseSayIntentions)
             {
-                if (this.mState.atcRadioBusy == true)
+                if (this.mState.atcRadioBusy)
                 {
-                    this.LblStatus.Text = $"SayIntentions.AI Radio Busy";
+                    this.LblStatus.Text = "SayIntentions.AI Radio Busy";
                     this.LblStatus.ForeColor = System.Drawing.Color.Red;
                     return;
                 } 
                 else
                 {
-                    this.LblStatus.Text = $"SayIntentions.AI ";
+                    this.LblStatus.Text = "SayIntentions.AI ";
                     this.LblStatus.ForeColor = System.Drawing.Color.White;
 
                     switch (this.mState.SelectedControllerType)
